@@ -1,0 +1,1200 @@
+using EvneNor;
+using Localization;
+using OpenCvSharp;
+using OpenCvSharp.Dnn;
+using OpenCvSharp.Extensions;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using VideoOS.Platform;
+using VideoOS.Platform.Client;
+using VideoOS.Platform.Data;
+using VideoOS.Platform.Live;
+using VideoOS.Platform.Messaging;
+
+namespace App.Licensing
+{
+    internal class CloakProcessor
+    {
+        private const int OverlayLevel = 20;
+
+        bool RendererRun;
+        int movingThreshold;
+        byte previousSec;
+        private BitmapLiveSource _bitmapLiveSource;
+        int degreeOfBlur;
+        double learaningRate;
+        object _MessageReceiverLVSources;
+        object _MessageReceiverVSource;
+        object _MessageReceiverModeChanged;
+        Thread subThread;
+        DateTime oldPlaybackTime;
+        private BitmapVideoSource _bitmapVideoSource;
+        bool confReload;
+        bool shapeInit;
+        private PTZRectangleCommandData PZTRectangle;
+        bool needTZPReset;
+        List<MaskingPoints> _Points;
+        Mat maskingEX;
+        Mat maskingIN;
+        bool stopRequested;
+
+        private String ViewId { get; set; }
+
+        int resetTick;
+        int resetTickBackup;
+        int lastSize;
+        int selectedResolution;
+
+        FQID _fqidPlayback;
+
+        DetectionFlags detectionClass = new DetectionFlags(true, true, true);
+        Mat averageAry;
+        bool hasAI = true;
+        bool xBlur;
+        bool isDev;
+
+        ConcurrentQueue<FrameData> _mainFrameQueue;
+        Queue<FrameData> _nmsQueueUpdate;
+
+        UserPermissions _configuration;
+
+        public void SetStopRequested(bool value)
+        {
+            stopRequested = value;
+        }
+
+        public bool IsStopRequested()
+        {
+            return stopRequested;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the CloakProcessor class.
+        /// </summary>
+        public CloakProcessor(RedactionSettings settings, Item firstItem, string viewId, UserPermissions permissions, bool _isDev)
+        {
+            previousSec = 0;
+            resetTick = 0;
+            lastSize = 0;
+            resetTickBackup = 0;
+
+            ViewId = viewId;
+
+            movingThreshold = 35;
+
+            selectedResolution = -1;
+            isDev = _isDev;
+            detectionClass = settings.Detections;
+            hasAI = settings.IsAIEnable;
+            degreeOfBlur = settings.DegreeOfBlur;
+
+            _configuration = permissions;
+
+            xBlur = true;
+
+            confReload = false;
+            needTZPReset = true;
+            shapeInit = true;
+            SetStopRequested(false);
+
+            // Threshold is read in thousandths: a threshold of 50 gives a learning rate of 1 -
+            // 0.05 = 0.95, so a larger threshold lets the background adapt more slowly in
+            // AccumulateWeighted.
+            learaningRate = 1 - (settings.Threshold / 1000d);
+
+            // Exclude mask starts at all ones so nothing is kept out until keep regions are drawn;
+            // the include mask starts at zero so nothing is forced to blur until blur regions are
+            // drawn. Both are rebuilt at the frame size on the first ApplyRegionMasks call.
+            maskingEX = Mat.Ones(480, 640, MatType.CV_8UC1);
+            maskingIN = Mat.Zeros(480, 640, MatType.CV_8UC1);
+            averageAry = Mat.Zeros(480, 640, MatType.CV_32FC1);
+
+            _mainFrameQueue = new ConcurrentQueue<FrameData>();
+            _nmsQueueUpdate = new Queue<FrameData>();
+
+            _Points = new List<MaskingPoints>(settings.MaskListRegions);
+
+            RendererRun = true;
+
+            PZTRectangle = default;
+
+            _bitmapLiveSource = new BitmapLiveSource(firstItem, BitmapFormat.BGR24)
+            {
+                FPS = 15,
+                Width = 640,
+                Height = 480,
+            };
+            _bitmapLiveSource.SetKeepAspectRatio(true, false);
+            _bitmapLiveSource.LiveContentEvent += _bitmapLiveSource_LiveContentEvent;
+            // Only the newest live frame is kept by the source, so a slow handler sees the latest
+            // picture rather than a backlog.
+            _bitmapLiveSource.SingleFrameQueue = true;
+            _bitmapLiveSource.Init();
+
+            _bitmapVideoSource = new BitmapVideoSource(firstItem)
+            {
+                Width = 640,
+                Height = 480
+            };
+
+            _fqidPlayback = null;
+            _bitmapVideoSource.SetKeepAspectRatio(true, false);
+            _bitmapVideoSource.Init();
+            // Prime the playback source with a first fetch; the result is not used here.
+            _bitmapVideoSource.GetAtOrBefore(DateTime.Now);
+
+            oldPlaybackTime = DateTime.MinValue;
+
+            if (EnvironmentManager.Instance.Mode == Mode.ClientLive)
+            {
+                _bitmapLiveSource.LiveModeStart = true;
+            }
+            else
+            {
+                // Outside live mode a non-MinValue time makes the worker thread render a playback
+                // frame as soon as it starts.
+                oldPlaybackTime = DateTime.Now;
+            }
+
+            // register message receivers for playback time, playback commands and mode changes
+            _MessageReceiverLVSources = EnvironmentManager.Instance.RegisterReceiver(
+                new MessageReceiver(_MessageReceiverVSource_Received2),
+                new VideoOS.Platform.Messaging.PlaybackControllerFilter(StringTable.GetString1(), _fqidPlayback));
+
+            _MessageReceiverVSource = EnvironmentManager.Instance.RegisterReceiver(
+                new MessageReceiver(_MessageReceiverVSource_Received),
+                new VideoOS.Platform.Messaging.PlaybackControllerFilter(StringTable.GetString2(), _fqidPlayback));
+
+            _MessageReceiverModeChanged = EnvironmentManager.Instance.RegisterReceiver(
+                new MessageReceiver(_bitmapLiveSource_LiveContentEventLive),
+                new VideoOS.Platform.Messaging.MessageIdFilter(VideoOS.Platform.Messaging.MessageId.System.ModeChangedIndication));
+
+            // The worker thread runs until stop is requested; it handles playback frames and
+            // drains the detection result queue.
+            subThread = new Thread(new ThreadStart(SubThreadTask));
+            subThread.Start();
+
+        }
+
+
+        /// <summary>
+        /// The message payload is a Mode; any mode change resets rendering, the zoom rectangle and
+        /// the overlay.
+        /// </summary>
+        private object _bitmapLiveSource_LiveContentEventLive(Message arg1, FQID arg2, FQID arg3)
+        {
+            setIdleMode((Mode)arg1.Data);
+
+            return null;
+        }
+
+        private void setIdleMode(Mode _mode)
+        {
+            if (_mode == Mode.ClientLive)
+            {
+                // Re-entering live mode forces the motion background to be relearned from the next
+                // frame.
+                shapeInit = true;
+                _bitmapLiveSource.LiveModeStart = true;
+            }
+            else
+            {
+                _bitmapLiveSource.LiveModeStart = false;
+            }
+            RendererRun = true;
+            PZTRectangle = default;
+            ClearOverlays();
+        }
+
+        private object _MessageReceiverVSource_Received2(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
+        {
+            // Stores the requested playback time; the worker thread consumes it and resets it to
+            // MinValue once handled.
+            DateTime _timeStampNew = (DateTime)message.Data;
+            oldPlaybackTime = _timeStampNew;
+            return null;
+        }
+
+
+
+        /// <summary>
+        /// Sub thread task
+        /// </summary>
+        private void SubThreadTask()
+        {
+
+            // Support for requesting new images
+            bool skipThread = false;
+            DateTime previousTime = DateTime.MinValue;
+
+            try
+            {
+                List<List<double>> lastAIobj = new List<List<double>>();
+
+                while (!IsStopRequested())
+                {
+                    if (skipThread)
+                    {
+                        // After a playback fetch fails the thread stays idle but alive until stop
+                        // is requested.
+                        Thread.Sleep(3000);
+                        continue;
+                    }
+                    else
+                    {
+                        bool playbackHandled = false;
+
+                        if (_bitmapVideoSource != null)
+                        {
+                            if (oldPlaybackTime != DateTime.MinValue)
+                            {
+                                // Playback frames are fetched only while the live source is not
+                                // streaming.
+                                if (_bitmapLiveSource == null || (_bitmapLiveSource != null && _bitmapLiveSource.LiveModeStart == false))
+                                {
+                                    DateTime _playbackTime = oldPlaybackTime;
+                                    DateTime c2 = _playbackTime.ToLocalTime();
+                                    DateTime c = DateTime.Now.ToLocalTime();
+                                    // Clearing the request before fetching means a time arriving
+                                    // during the fetch is served on the next pass rather than
+                                    // lost.
+                                    oldPlaybackTime = DateTime.MinValue;
+                                    // Remembered so a zoom change can request the same playback
+                                    // frame again.
+                                    previousTime = _playbackTime;
+                                    // Zero or fewer days means every recording is cloaked;
+                                    // otherwise recordings whose calendar date is less than that
+                                    // many days back are shown without an overlay. With 2 days,
+                                    // yesterday's footage (difference 1) is clear and footage from
+                                    // two days ago (difference 2) is cloaked.
+                                    if (_configuration.NumberOfPlaybackDays > 0)
+                                    {
+                                        if ((c.Date - c2.Date).TotalDays < _configuration.NumberOfPlaybackDays)
+                                        {
+                                            // xBlur is true while an overlay may be showing; it is
+                                            // cleared once here so the overlay is removed only on
+                                            // the first uncloaked frame.
+                                            if (!xBlur)
+                                            {
+                                                continue;
+                                            }
+                                            else
+                                            {
+                                                xBlur = false;
+                                                ClearOverlays();
+                                                Thread.Sleep(10);
+                                                continue;
+                                            }
+                                        }
+                                    }
+
+                                    try
+                                    {
+                                        BitmapData bitmapData = (BitmapData)_bitmapVideoSource.GetAtOrBefore(c2);
+
+                                        if (bitmapData != null)
+                                        {
+                                            IMPPDelegate2(ref bitmapData);
+                                            bitmapData.Dispose();
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        skipThread = true;
+                                    }
+                                    // Marks playback as handled even when the fetch failed, so the
+                                    // detection queue is not also drained on this pass.
+                                    playbackHandled = true;
+                                }
+                            }
+                        }
+
+                        if (!playbackHandled)
+                        {
+                            // This queue is filled by EnqueueFrame from another thread without a
+                            // lock around Enqueue, and is read here without one.
+                            if (_nmsQueueUpdate.Count > 0)
+                            {
+                                var _newFrame = _nmsQueueUpdate.Dequeue();
+
+                                try
+                                {
+                                    if (_newFrame.Output != null)
+                                    {
+                                        // The detector returns text; one sentinel value from
+                                        // StringTable means no objects were found.
+                                        string _last = Marshal.PtrToStringAnsi(ObjectDetector.CSEvlelorObjectDetection_TrackCamera(_newFrame.Output.Data, _newFrame.TargetSize, _newFrame.SourceSize, detectionClass.IsHead, detectionClass.IsBody, detectionClass.IsNumberPlate));
+
+                                        if (_last != StringTable.GetString4())
+                                        {
+
+                                            List<List<double>> _lastArray = new List<List<double>>();
+
+                                            string[] aiListObj = _last.Split(';');
+                                            foreach (string obj in aiListObj)
+                                            {
+                                                // Entries of 7 characters or fewer are skipped; each
+                                                // kept entry is a comma-separated list of numbers
+                                                // read as x, y, width, height and class in the
+                                                // detector's input coordinates.
+                                                if (obj.Length > 7)
+                                                {
+                                                    _lastArray.Add(obj.Split(',').Select(Double.Parse).ToList());
+                                                }
+
+                                            }
+                                            lastAIobj = _lastArray;
+                                            updateRectMask(ref _newFrame, _lastArray);
+                                        }
+                                        else
+                                        {
+                                            // With no detections the frame is rendered unmasked,
+                                            // apart from fixed region masks, which are not applied
+                                            // on this path.
+                                            lastAIobj.Clear();
+                                        }
+
+                                        // AI hint
+                                        if (isDev)
+                                        {
+                                            // Counts the frames rendered during the current
+                                            // wall-clock second and draws the previous second's
+                                            // count on the frame.
+                                            lastSize++;
+                                            if (DateTime.Now.Second != resetTick)
+                                            {
+                                                resetTick = DateTime.Now.Second;
+
+                                                resetTickBackup = lastSize;
+                                                lastSize = 0;
+                                            }
+
+                                            Cv2.PutText(_newFrame.Source, StringTable.GetString5() + resetTickBackup.ToString(), new OpenCvSharp.Point(10, 100), HersheyFonts.HersheySimplex, 1d, new Scalar(255, 255, 255), 2, LineTypes.Link8, false);
+                                        }
+
+
+                                        if (!IsStopRequested())
+                                        {
+                                            using (Bitmap bitmap = BitmapConverter.ToBitmap(_newFrame.Source))
+                                            {
+                                                CrateCustomRenderer2(bitmap, false);
+                                            }
+                                        }
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                }
+                                // The frame is disposed even when drawing or rendering threw.
+                                _newFrame.Dispose();
+                            }
+                            else
+                            {
+                                Thread.Sleep(10);
+                            }
+                        }
+
+
+                        // Request the playback frame again when the digital zoom changed
+                        if (UpdateZoomRectangle() && !_bitmapLiveSource.LiveModeStart)
+                        {
+                            // Re-requesting the last playback time makes the next pass redraw the
+                            // still frame under the new crop.
+                            oldPlaybackTime = previousTime;
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            // set thread related state variable
+            subThread = null;
+        }
+
+
+        /// <summary>
+        /// Setting confReload to false makes the next ApplyRegionMasks call rebuild the region
+        /// masks from the new polygons.
+        /// </summary>
+        public void ApplySettings(RedactionSettings _settings)
+        {
+            learaningRate = 1 - (_settings.Threshold / 1000d);
+            _Points = _settings.MaskListRegions;
+            degreeOfBlur = _settings.DegreeOfBlur;
+            confReload = false;
+            detectionClass = _settings.Detections;
+            hasAI = _settings.IsAIEnable;
+        }
+
+        public void EnqueueFrame(FrameData _new)
+        {
+            try
+            {
+                if (IsStopRequested() == false)
+                {
+                    _nmsQueueUpdate.Enqueue(_new);
+
+                    // keep the queue short to avoid holding onto image frames
+                    if (_nmsQueueUpdate.Count > 5)
+                    {
+                        lock (_nmsQueueUpdate)
+                        {
+                            _nmsQueueUpdate.Dequeue().Dispose();
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+
+        private void _bitmapLiveSource_LiveContentEvent(object sender, EventArgs e)
+        {
+            try
+            {
+
+                // default source skip
+                if (IsStopRequested() == true || RendererRun == false)
+                {
+                    return;
+                }
+
+                FrameData _new;
+
+                // When detections are not being consumed fast enough, one queued frame is
+                // discarded and this live frame is skipped.
+                if (_mainFrameQueue.Count > 5)
+                {
+                    if (_mainFrameQueue.TryDequeue(out _new))
+                    {
+                        _new.Dispose();
+                    }
+                    return;
+                }
+
+
+
+                if (needTZPReset)
+                {
+                    needTZPReset = false;
+                    PZTRectangle = default;
+                }
+
+
+                var args = e as LiveContentEventArgs;
+                if (args != null)
+                {
+                    if (args.LiveContent != null)
+                    {
+                        LiveSourceBitmapContent _liveSourceBitmapContent = args.LiveContent as LiveSourceBitmapContent;
+                        if (_liveSourceBitmapContent != null)
+                        {
+                            // Cleared for the duration of processing and set again after the try
+                            // block, including after an exception.
+                            RendererRun = false;
+
+                            int _width = _liveSourceBitmapContent.GetPlaneWidth(0);
+                            int _height = _liveSourceBitmapContent.GetPlaneHeight(0);
+                            int _stride = _liveSourceBitmapContent.GetPlaneStride(0);
+                            IntPtr _ptr = _liveSourceBitmapContent.GetPlanePointer(0);
+
+                            // The Mat wraps the plugin's pixel buffer without copying, so it must
+                            // be used before the content is disposed below.
+                            Mat cvFrame = Mat.FromPixelData(_height, _width, MatType.CV_8UC3, _ptr, _stride);
+                            if (cvFrame != null && !cvFrame.Empty())
+                            {
+                                Processing(cvFrame);
+                                cvFrame.Dispose();
+                            }
+
+                            _liveSourceBitmapContent.Dispose();
+                        }
+
+                        args.LiveContent.Dispose();
+                    }
+                    else
+                    {
+                        var _ = args.Exception;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.ExceptionDialog(StringTable.GetString6(), ex);
+            }
+
+            RendererRun = true;
+        }
+
+        private object _MessageReceiverVSource_Received(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
+        {
+            PlaybackCommandData playbackData = message.Data as PlaybackCommandData;
+            if (playbackData != null && _bitmapVideoSource != null)
+            {
+                try
+                {
+                    BitmapData sample = null;
+                    string command = playbackData.Command;
+                    if (command == StringTable.GetString7())
+                    {
+                        sample = _bitmapVideoSource.GetBegin();
+                    }
+                    else if (command == StringTable.GetString8())
+                    {
+                        sample = _bitmapVideoSource.GetEnd();
+                    }
+                    else if (command == StringTable.GetString9())
+                    {
+                        sample = _bitmapVideoSource.GetPreviousSequence();
+                    }
+                    else if (command == StringTable.GetString10())
+                    {
+                        sample = _bitmapVideoSource.GetNextSequence();
+                    }
+                    else if (command == StringTable.GetString11())
+                    {
+                        sample = _bitmapVideoSource.GetPrevious();
+                    }
+                    else if (command == StringTable.GetString12())
+                    {
+                        sample = _bitmapVideoSource.GetNext() as BitmapData;
+                    }
+
+                    if (sample != null)
+                    {
+                        DateTime _playbackTime = sample.DateTime;
+
+                        DateTime c2 = _playbackTime.ToLocalTime();
+                        DateTime c = DateTime.Now.ToLocalTime();
+
+                        if ((c.Date - c2.Date).TotalDays < _configuration.NumberOfPlaybackDays)
+                        {
+                            if (xBlur)
+                            {
+                                xBlur = false;
+                                ClearOverlays();
+                            }
+                        }
+                        else
+                        {
+                            IMPPDelegate2(ref sample);
+                        }
+
+                        sample.Dispose();
+                    }
+                }
+                catch (Exception)
+                {
+
+                }
+            }
+
+            return null;
+        }
+
+        private void Processing(Mat cvFrame)
+        {
+
+            try
+            {
+                if (!cvFrame.Empty())
+                {
+
+                    int SMALL_INPUT_SIZE = 416;
+                    int originalWidth = cvFrame.Width;
+                    int originalHeight = cvFrame.Height;
+                    // Example: 640x480 gives a ratio of 1.333; the frame is scaled to 416x312.
+                    double originalAspectRatio = (double)originalWidth / originalHeight;
+
+                    int newWidth = originalWidth;
+                    int newHeight = originalHeight;
+
+                    Mat mat4 = new Mat();
+
+                    // If width is wider than our target size, scale down
+                    if (originalWidth > SMALL_INPUT_SIZE)
+                    {
+                        newWidth = SMALL_INPUT_SIZE;
+                        // Calculate the new height to maintain the aspect ratio
+                        newHeight = (int)(SMALL_INPUT_SIZE / originalAspectRatio);
+
+                        Cv2.Resize(cvFrame, mat4, new OpenCvSharp.Size(newWidth, newHeight), 0, 0, InterpolationFlags.Linear);
+                    }
+                    else
+                    {
+                        mat4 = cvFrame;
+                    }
+
+                    int sizeMax = Math.Max(newWidth, newHeight);
+
+                    // Create a black square of the larger side
+                    Mat square = Mat.Zeros(sizeMax, sizeMax, MatType.CV_8UC3);
+
+                    // The padded square is used only when one side is more than 20% shorter than
+                    // the other; otherwise the original frame is passed to the blob. For 416x312,
+                    // 416 > 1.2 * 312 = 374.4, so the square is used.
+                    if (sizeMax > 1.2 * newWidth || sizeMax > 1.2 * newHeight)
+                    {
+                        // Copy the resized image into the top-left corner of the square
+                        mat4.CopyTo(new Mat(square, new Rect(0, 0, newWidth, newHeight)));
+                    }
+                    else
+                    {
+                        square = cvFrame;
+                    }
+
+                    if (hasAI)
+                    {
+                        shapeInit = true;
+
+                        // queue overflow prevention
+                        FrameData _new;
+                        // Keeps the detection queue at about six frames by dropping the oldest.
+                        if (_mainFrameQueue.Count > 5 && _mainFrameQueue.TryDequeue(out _new))
+                        {
+                            _new.Dispose();
+                        }
+
+                        // AI - Yolo 416 blob for object detection
+                        _mainFrameQueue.Enqueue(new FrameData(ViewId, cvFrame.Clone(), CvDnn.BlobFromImage(square, 0.00392156862745098, new OpenCvSharp.Size(416, 416), new Scalar(0, 0, 0), true, false), mat4.Width, mat4.Height, square.Width, square.Height, null));
+                    }
+                    else
+                    {
+                        // Without AI any queued detection frames are discarded and motion-based
+                        // cloaking is applied directly.
+                        if (_mainFrameQueue.Count > 0)
+                        {
+                            FrameData _new;
+                            while (_mainFrameQueue.TryDequeue(out _new))
+                            {
+                                _new.Dispose();
+                            }
+                        }
+                        CloakFrame(ref cvFrame);
+
+
+                        if (!IsStopRequested())
+                        {
+                            using (Bitmap manipulated = BitmapConverter.ToBitmap(cvFrame))
+                            {
+                                if (manipulated.Width > 0)
+                                {
+                                    CrateCustomRenderer2(manipulated, false);
+                                }
+                            }
+                        }
+                    }
+
+                    mat4.Release();
+                    square.Release();
+
+                    cvFrame.Dispose();
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+
+        private void updateRectMask(ref FrameData _newFrame, List<List<double>> _ripper)
+        {
+
+            // Boxes arrive in the detector's frame coordinates; these ratios scale them to the
+            // full-resolution source stored in FrameData.
+            float ratio1 = (float)_newFrame.Source.Cols / (float)_newFrame.Width;
+            float ratio2 = (float)_newFrame.Source.Rows / (float)_newFrame.Height;
+
+            Mat newMask = new Mat(_newFrame.Source.Rows, _newFrame.Source.Cols, MatType.CV_8UC1, new Scalar(0, 0, 0)); // mask, black first
+
+            foreach (var newRegion in _ripper)
+            {
+                var r = new OpenCvSharp.Rect((int)(newRegion[0] * ratio1), (int)(newRegion[1] * ratio2), (int)(newRegion[2] * ratio1), (int)(newRegion[3] * ratio2));
+
+                if ((int)newRegion[4] == 1)
+                {
+                    // head: mask a circle around the box
+                    double r1 = (Math.Max(r.Width, r.Height) * 1.5) / 2;
+
+                    newMask.Circle(((r.X + (r.X + r.Width)) / 2), ((r.Y + (r.Y + r.Height)) / 2), (int)r1, new Scalar(255, 255, 255), -1, LineTypes.Link8, 0);
+                }
+                else
+                {
+                    // standard box
+                    newMask.Rectangle(r, new Scalar(255, 255, 255), -1, LineTypes.Link8, 0);
+                }
+            }
+
+            Mat simple = Mat.Zeros(_newFrame.Source.Size(), MatType.CV_8UC3);
+
+            ApplyRegionMasks(ref newMask, _newFrame.Source.Size());
+
+            if (!_configuration.IsSolidColor)
+            {
+                // pixelate: scale down to 50x50 and back up
+                Cv2.Resize(_newFrame.Source, simple, new OpenCvSharp.Size(50, 50), 0, 0, InterpolationFlags.Nearest);
+                Cv2.Resize(simple, simple, _newFrame.Source.Size(), 0, 0, InterpolationFlags.Linear);
+                simple.CopyTo(_newFrame.Source, newMask);
+            }
+            else
+            {
+                // ANDing with a black image under the mask turns the masked pixels black.
+                Cv2.BitwiseAnd(_newFrame.Source, simple, _newFrame.Source, newMask);
+            }
+
+            simple.Dispose();
+            newMask.Dispose();
+        }
+
+        // Converts BitmapData (video source) into a Mat and processes it
+        private void IMPPDelegate2(ref BitmapData _bitmapData)
+        {
+            int imageWidth = _bitmapData.GetPlaneWidth(0);
+            int imageHeight = _bitmapData.GetPlaneHeight(0);
+            int strideLenght = _bitmapData.GetPlaneStride(0);
+            IntPtr pointer = _bitmapData.GetPlanePointer(0);
+
+            // Wraps the playback buffer without a copy; the caller disposes the BitmapData only
+            // after this returns.
+            Mat oneFrameImage = Mat.FromPixelData(imageHeight, imageWidth, MatType.CV_8UC3, pointer, strideLenght);
+
+            Processing(oneFrameImage);
+        }
+
+        private bool UpdateZoomRectangle()
+        {
+            bool zoomChanged = false;
+
+            // Pass the invocation to main thread to read the viewer zoom
+            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                if (EvneNorDefinition.ImageViewerAddOns.ContainsKey(ViewId) == true)
+                {
+                    foreach (var view in EvneNorDefinition.ImageViewerAddOns[ViewId])
+                    {
+                        if (!IsStopRequested())
+                        {
+                            if (PZTRectangle.Left != view.DigitalZoomRectangle.Left || PZTRectangle.Right != view.DigitalZoomRectangle.Right || PZTRectangle.Top != view.DigitalZoomRectangle.Top || PZTRectangle.Bottom != view.DigitalZoomRectangle.Bottom || PZTRectangle.RefWidth != view.DigitalZoomRectangle.RefWidth || PZTRectangle.RefHeight != view.DigitalZoomRectangle.RefHeight)
+                            {
+
+                                PZTRectangle = view.DigitalZoomRectangle;
+
+                                // The crop is given as fractions of the reference size, for
+                                // example Left 160 with RefWidth 640 gives 0.25.
+                                double left = PZTRectangle.Left / PZTRectangle.RefWidth;
+                                double top = PZTRectangle.Top / PZTRectangle.RefHeight;
+                                double width = (PZTRectangle.Right - PZTRectangle.Left) / PZTRectangle.RefWidth;
+                                double height = (PZTRectangle.Bottom - PZTRectangle.Top) / PZTRectangle.RefHeight;
+                                if (_bitmapLiveSource.LiveModeStart == true)
+                                {
+                                    _bitmapLiveSource.SetCropRectangle(left, top, width, height);
+                                }
+                                else
+                                {
+                                    _bitmapVideoSource.SetCropRectangle(left, top, width, height);
+                                }
+
+                                zoomChanged = true;
+                            }
+                        }
+                    }
+                }
+            }));
+
+            return zoomChanged;
+        }
+
+        /// <summary>
+        /// Pads the image with black to the target aspect ratio without scaling; for a 400x400
+        /// image and a 4:3 target the result is 533x400 with the image centred.
+        /// </summary>
+        public Bitmap ResizeToFit(Bitmap imgToResize, double targetWidth, double targetHeight)
+        {
+            double originalRatio = targetWidth / targetHeight;
+            double sourceRatio = (double)imgToResize.Width / imgToResize.Height;
+            int width = imgToResize.Width;
+            int newHeight = imgToResize.Height;
+
+            if (sourceRatio > originalRatio)
+            {
+                newHeight = (int)(imgToResize.Width / originalRatio);
+            }
+            else if (sourceRatio < originalRatio)
+            {
+                width = (int)(imgToResize.Height * originalRatio);
+            }
+
+            Bitmap newImage = new Bitmap(width, newHeight);
+
+            using (Graphics g = Graphics.FromImage(newImage))
+            {
+                g.Clear(Color.Black);
+                int x = (width - imgToResize.Width) / 2;
+                int y = (newHeight - imgToResize.Height) / 2;
+                g.DrawImage(imgToResize, x, y, imgToResize.Width, imgToResize.Height);
+            }
+
+            return newImage;
+        }
+
+        private void CrateCustomRenderer2(Bitmap manipulated, bool forceReset)
+        {
+            // Pass the invocation to main thread to do the UI update
+            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                if (EvneNorDefinition.ImageViewerAddOns.ContainsKey(ViewId) == true)
+                {
+                    foreach (var view in EvneNorDefinition.ImageViewerAddOns[ViewId])
+                    {
+                        if (IsStopRequested() == false)
+                        {
+                            // Showing an overlay marks the view as cloaked, so the next uncloaked
+                            // playback frame clears it.
+                            xBlur = true;
+                            forceReset = false;
+                            if (manipulated != null)
+                            {
+                                view.SetOverlay(manipulated, OverlayLevel, false, false, true, 0, System.Windows.Forms.DockStyle.Bottom, System.Windows.Forms.DockStyle.Left, 0, 0);
+                            }
+                        }
+                        else if (forceReset == false || IsStopRequested())
+                        {
+                            forceReset = true;
+                            view.ClearOverlay(OverlayLevel);
+                        }
+
+                    }
+
+                }
+            }));
+        }
+
+        // Combines the mask with the configured include (blur) and exclude regions
+        private void ApplyRegionMasks(ref Mat mask, OpenCvSharp.Size size)
+        {
+            // Resizing keeps the current masks usable at a new size; they are rebuilt below only
+            // when confReload is false.
+            if (maskingIN.Size() != size)
+            {
+                Cv2.Resize(maskingIN, maskingIN, size, 0, 0, InterpolationFlags.Linear);
+            }
+
+            if (maskingEX.Size() != size)
+            {
+                Cv2.Resize(maskingEX, maskingEX, size, 0, 0, InterpolationFlags.Linear);
+            }
+
+            if (!confReload)
+            {
+                confReload = true;
+                maskingEX = Mat.Ones(size, MatType.CV_8UC1);
+                maskingIN = Mat.Zeros(size, MatType.CV_8UC1);
+
+                List<List<OpenCvSharp.Point>> blurRegions = new List<List<OpenCvSharp.Point>>();
+                List<List<OpenCvSharp.Point>> keepRegions = new List<List<OpenCvSharp.Point>>();
+
+                // regions are defined on a 640x480 reference frame
+                double scaleX = size.Width / 640d;
+                double scaleY = size.Height / 480d;
+
+                for (int i = 0; i < _Points.Count; i++)
+                {
+                    if (_Points[i].Points != null)
+                    {
+                        List<OpenCvSharp.Point> polygon = new List<OpenCvSharp.Point>();
+                        for (int p = 0; p < _Points[i].Points.Count; p++)
+                        {
+                            polygon.Add(new OpenCvSharp.Point(_Points[i].Points[p].X * scaleX, _Points[i].Points[p].Y * scaleY));
+                        }
+
+                        if (_Points[i].IsBlur)
+                        {
+                            blurRegions.Add(polygon);
+                        }
+                        else
+                        {
+                            keepRegions.Add(polygon);
+                        }
+                    }
+                }
+
+                maskingIN.FillPoly(blurRegions, new Scalar(255), LineTypes.Link8, 0, null);
+                maskingEX.FillPoly(keepRegions, new Scalar(0), LineTypes.Link8, 0, null);
+            }
+
+            // Blur regions are always cloaked and keep regions are never cloaked; the exclude step
+            // runs last, so a keep region wins where both overlap.
+            Cv2.BitwiseOr(mask, maskingIN, mask, null);
+            Cv2.BitwiseAnd(mask, maskingEX, mask, null);
+        }
+
+
+        public void CloakFrame(ref Mat output)
+        {
+            Mat mat2 = new Mat();
+            Mat mat3 = new Mat();
+            Mat mask = new Mat();
+
+            // Motion is detected on a fixed 640x480 copy, so the running background always has
+            // that size and does not depend on the stream resolution.
+            Cv2.Resize(output, mask, new OpenCvSharp.Size(640, 480), 0, 0, InterpolationFlags.Linear);
+            mask.ConvertTo(mat3, MatType.CV_32FC3);
+            DateTime now = DateTime.Now;
+            // The background is reset to the current frame after a mode or resolution change and
+            // during the first second after midnight.
+            if (shapeInit || (now.Second == 0 && now.Hour == 0 && now.Minute == 0))
+            {
+                mat3.CopyTo(averageAry);
+                shapeInit = false;
+            }
+
+            if (averageAry.Size() != mat3.Size())
+            {
+                Cv2.Resize(averageAry, averageAry, mat3.Size(), 0, 0, InterpolationFlags.Linear);
+            }
+
+            // The background is updated at most once per wall-clock second, so its adaptation
+            // speed does not depend on the frame rate.
+            if (now.Second != previousSec)
+            {
+                Cv2.AccumulateWeighted(mat3, averageAry, learaningRate, null);
+                previousSec = (Byte)now.Second;
+            }
+
+            Mat mat1 = new Mat();
+            Cv2.Absdiff(mat3, averageAry, mat1);
+            Cv2.GaussianBlur(mat1, mat1, new OpenCvSharp.Size(3, 3), 0, 0, BorderTypes.Reflect101);
+            // Pixels whose difference from the background exceeds 35 in a channel count as moving.
+            Cv2.Threshold(mat1, mat1, movingThreshold, 255, ThresholdTypes.Binary);
+            mat1.ConvertTo(mat1, MatType.CV_8UC1);
+            // Only pixels that show motion keep their colour; the low bit of the grey value then
+            // gives a sparse seed mask that the dilations below grow into regions.
+            mask.CopyTo(mat2, mat1);
+            Cv2.CvtColor(mat2, mat2, ColorConversionCodes.RGB2GRAY);
+            mat2 &= 0x1;
+
+
+            Mat kernel = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(5, 5));
+            Mat kernel2 = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(3, 3), new OpenCvSharp.Point(-1, -1));
+
+
+            Cv2.Dilate(mat2, mat2, kernel, iterations: 1);
+            Cv2.Dilate(mat2, mat2, kernel, iterations: 1);
+            Cv2.Dilate(mat2, mat2, kernel, iterations: 1);
+            // Any nonzero value becomes 255, so the mask is binary before opening removes specks
+            // and closing fills holes.
+            Cv2.Threshold(mat2, mat2, 0.0, 255.0, ThresholdTypes.Binary);
+            Cv2.MorphologyEx(mat2, mat2, MorphTypes.Open, kernel2, new OpenCvSharp.Point(-1, -1), 1, BorderTypes.Constant, new Scalar(255, 255, 255));
+            Cv2.MorphologyEx(mat2, mat2, MorphTypes.Close, kernel, new OpenCvSharp.Point(-1, -1), 1, BorderTypes.Constant, new Scalar(255, 255, 255));
+            ApplyRegionMasks(ref mat2, mat2.Size());
+
+            if (mat2.Size() != output.Size())
+            {
+                Cv2.Resize(mat2, mat2, output.Size(), 0, 0, InterpolationFlags.Linear);
+            }
+
+            if (!_configuration.IsSolidColor)
+            {
+                Mat mat5 = Mat.Zeros(mat2.Rows, mat2.Cols, mat2.Type());
+                // OpenCV Gaussian kernel sizes must be odd and positive, so degreeOfBlur has to
+                // meet that.
+                Cv2.GaussianBlur(output, mat5, new OpenCvSharp.Size(degreeOfBlur, degreeOfBlur), 15, 15, BorderTypes.Reflect101);
+                mat5.CopyTo(output, mat2);
+                mat5.Dispose();
+            }
+            else
+            {
+                Mat m = Mat.Zeros(output.Size(), MatType.CV_8UC3);
+                Cv2.BitwiseAnd(output, m, output, mask: mat2);
+                m.Dispose();
+            }
+
+
+            mat2.Dispose();
+        }
+
+        /// <summary>
+        /// The requested width picks one of four fixed stream sizes: below 640 gives 320x240, below
+        /// 1280 gives 640x480, below 1920 gives 1280x720, and anything larger gives 1920x1080.
+        /// Sources are reconfigured only when this choice changes.
+        /// </summary>
+        public void UpdateResolution(double width, double height)
+        {
+            shapeInit = true;
+
+            int resolution = 0;
+            int newWidth = 320;
+            int newHeight = 240;
+
+            if (width < 640)
+            {
+                resolution = 0;
+                newWidth = 320;
+                newHeight = 240;
+            }
+            else if (width < 1280)
+            {
+                resolution = 1;
+                newWidth = 640;
+                newHeight = 480;
+            }
+            else if (width < 1920)
+            {
+                resolution = 2;
+                newWidth = 1280;
+                newHeight = 720;
+            }
+            else
+            {
+                resolution = 3;
+                newWidth = 1920;
+                newHeight = 1080;
+            }
+
+            if (resolution != selectedResolution)
+            {
+                selectedResolution = resolution;
+
+                _bitmapLiveSource.Width = newWidth;
+                _bitmapLiveSource.Height = newHeight;
+                _bitmapLiveSource.SetWidthHeight();
+
+                _bitmapVideoSource.Width = newWidth;
+                _bitmapVideoSource.Height = newHeight;
+                _bitmapVideoSource.SetWidthHeight();
+            }
+        }
+
+
+        /// <summary>
+        /// Stop plugin
+        /// </summary>
+        public void Stop()
+        {
+            try
+            {
+                SetStopRequested(true);
+
+                if (_bitmapLiveSource != null)
+                {
+                    // Unsubscribing before closing stops new live frames from entering Processing
+                    // during shutdown.
+                    _bitmapLiveSource.LiveContentEvent -= _bitmapLiveSource_LiveContentEvent;
+                    _bitmapLiveSource.LiveModeStart = false;
+                    _bitmapLiveSource.Close();
+                    _bitmapLiveSource = null;
+                }
+
+                ClearOverlays();
+
+
+                // clean up
+                FrameData _new;
+                while (_mainFrameQueue.TryDequeue(out _new))
+                {
+                    _new.Dispose();
+                }
+
+
+                foreach (var emitGo in _nmsQueueUpdate)
+                {
+                    emitGo.Dispose();
+                }
+
+                _nmsQueueUpdate.Clear();
+            }
+            catch
+            {
+
+            }
+
+            try
+            {
+                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverLVSources);
+                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverVSource);
+                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverModeChanged);
+
+                _MessageReceiverLVSources = null;
+                _MessageReceiverVSource = null;
+                _MessageReceiverModeChanged = null;
+
+                _fqidPlayback = null;
+
+                if (_bitmapVideoSource != null)
+                {
+                    _bitmapVideoSource.Close();
+                    _bitmapVideoSource = null;
+                }
+            }
+            catch
+            {
+
+            }
+            try
+            {
+                // Detach background thread
+                if (subThread != null && subThread.IsAlive)
+                {
+                    // Abort ends the worker thread even if it is sleeping or waiting on the UI
+                    // dispatcher.
+                    subThread.Abort();
+                }
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void ClearOverlays()
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(new Action(ClearOverlaysOnUi));
+        }
+
+        /// <summary>
+        /// Returns false when the queue is empty. Otherwise the result is hasAI, even if the
+        /// dequeue failed and the frame was not set.
+        /// </summary>
+        public bool TryGetFrame(ref FrameData frame)
+        {
+            try
+            {
+                if (_mainFrameQueue.Count > 0)
+                {
+                    _mainFrameQueue.TryDequeue(out frame);
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+                EnvironmentManager.Instance.ExceptionDialog(StringTable.GetString13(), ex);
+            }
+            return hasAI;
+        }
+
+        private void ClearOverlaysOnUi()
+        {
+            if (EvneNorDefinition.ImageViewerAddOns.ContainsKey(ViewId))
+            {
+                foreach (ImageViewerAddOn view in EvneNorDefinition.ImageViewerAddOns[ViewId])
+                {
+                    view.ClearOverlay(OverlayLevel);
+                }
+            }
+        }
+    }
+}

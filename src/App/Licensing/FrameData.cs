@@ -1,0 +1,103 @@
+using OpenCvSharp;
+using System;
+
+namespace App.Licensing
+{
+    /// <summary>
+    /// One camera frame through detection: the source image, the detector input, the masked output
+    /// and size metadata.
+    /// </summary>
+    public struct FrameData
+    {
+        public string Label;
+
+        public Mat Source;
+
+        public Mat Input;
+
+        public Mat Output;
+
+        public float[] Scores;
+
+        public int Width;
+
+        public int Height;
+
+        public int TargetSize;
+
+        public int SourceSize;
+
+        /// <summary>
+        /// Parameter names do not match fields. Height takes metaImageWidth, both size fields take
+        /// metaImageHeight, and imageHeight is unused.
+        /// </summary>
+        public FrameData(string info, Mat mat, Mat mat2, int requestedImageWidth, int metaImageWidth, int metaImageHeight, int imageHeight, Mat mat3)
+        {
+            Label = info;
+            Source = mat;
+            Input = mat2;
+            Scores = null;
+            Width = requestedImageWidth;
+            Height = metaImageWidth;
+            Output = mat3;
+            SourceSize = metaImageHeight;
+            TargetSize = metaImageHeight;
+        }
+
+        public FrameData(FrameData toCopy)
+        {
+            Label = toCopy.Label;
+            // Source and Input are deep-cloned and must be non-null. Output stays shared, so
+            // releasing either copy frees it for both.
+            Source = toCopy.Source.Clone();
+            Input = toCopy.Input.Clone();
+            Height = toCopy.Height;
+            Width = toCopy.Width;
+            SourceSize = toCopy.SourceSize;
+            TargetSize = toCopy.TargetSize;
+            Output = toCopy.Output;
+            if (toCopy.Scores != null)
+            {
+                Scores = new float[toCopy.Scores.Length];
+                Array.Copy(toCopy.Scores, 0, Scores, 0, toCopy.Scores.Length);
+            }
+            else
+            {
+                Scores = null;
+            }
+        }
+
+        /// <summary>
+        /// Frees the native Mats and nulls them so a second call is harmless. Mutates only this
+        /// struct value, not copies held elsewhere.
+        /// </summary>
+        public void Release()
+        {
+            try
+            {
+                if (!(Source is null))
+                {
+                    Source.Release();
+                    Source = null;
+                }
+                if (!(Input is null))
+                {
+                    Input.Release();
+                    Input = null;
+                }
+                if (!(Output is null))
+                {
+                    Output.Release();
+                    Output = null;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            Scores = null;
+            Label = string.Empty;
+            Height = 0;
+            Width = 0;
+        }
+    }
+}
