@@ -71,7 +71,7 @@ namespace App.Licensing
         /// Frees the native Mats and nulls them so a second call is harmless. Mutates only this
         /// struct value, not copies held elsewhere.
         /// </summary>
-        public void Release()
+        public void Dispose()
         {
             try
             {
