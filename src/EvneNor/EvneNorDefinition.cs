@@ -124,6 +124,7 @@ namespace EvneNor
         EnvironmentManager.Instance.LicenseManager.ReloadActivatedLicense();
         overlayManager = new RedactionManager();
         cameraSettings = new Dictionary<string, RedactionSettings>();
+        cameraSettingsCache = new Dictionary<string, RedactionSettings>();
         currentRights = GetGeneralSettings();
         ViewItemToolbarPlugins.Add(new RedactionToolbarPlugin());
         _registeredReceivers.Add(EnvironmentManager.Instance.RegisterReceiver(RecieveMessageStatisticsRequest, new MessageIdFilter(updateMessageId)));
@@ -777,6 +778,7 @@ namespace EvneNor
           licenseTimer.Elapsed -= OperationOnEachDay;
           licenseTimer.Stop();
         }
+        LicenseStore.Close();
       }
       catch
       {

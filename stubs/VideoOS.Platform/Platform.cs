@@ -137,9 +137,12 @@ namespace VideoOS.Platform
 
         public void UnRegisterReceiver(object handle)
         {
-            lock (receivers)
+            if (handle is ValueTuple<MessageReceiver, MessageFilter> registration)
             {
-                receivers.Remove(((MessageReceiver, MessageFilter))handle);
+                lock (receivers)
+                {
+                    receivers.Remove(registration);
+                }
             }
         }
 

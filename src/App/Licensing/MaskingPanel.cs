@@ -408,8 +408,9 @@ namespace App.Licensing
             }
 
             // Users in the role matched at PopulateUserList have contour-only forced on and
-            // locked, overriding whatever was loaded.
-            if (administrators.ContainsKey(user.AccountName) && administrators[user.AccountName])
+            // locked, overriding whatever was loaded. The map is keyed by the name shown there.
+            string accountName = user.IdentityType == StringTable.GetString71() ? user.Domain + StringTable.GetString72() + user.AccountName : user.AccountName;
+            if (administrators.ContainsKey(accountName) && administrators[accountName])
             {
                 contourOnlyToggle.Checked = true;
                 contourOnlyToggle.Enabled = false;
