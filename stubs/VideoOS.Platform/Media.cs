@@ -171,12 +171,13 @@ namespace VideoOS.Platform.Data
         {
         }
 
-        private DateTime Begin => End.AddDays(-Site.Current.RetentionDays(CameraId));
-        private DateTime End => DateTime.UtcNow;
-
-        private BitmapData At(DateTime time)
+        /// <summary>The frame at the time picked from the recording's begin and end, if it was recorded.</summary>
+        private BitmapData At(Func<DateTime, DateTime, DateTime> pick)
         {
-            if (time < Begin || time > End)
+            DateTime end = DateTime.UtcNow;
+            DateTime begin = end.AddDays(-Site.Current.RetentionDays(CameraId));
+            DateTime time = pick(begin, end);
+            if (time < begin || time > end)
             {
                 return null;
             }
@@ -187,13 +188,13 @@ namespace VideoOS.Platform.Data
         public BitmapData GetAtOrBefore(DateTime time)
         {
             DateTime utc = time.ToUniversalTime();
-            return At(utc > End ? End : utc);
+            return At((begin, end) => utc > end ? end : utc);
         }
 
-        public BitmapData GetBegin() => At(Begin);
-        public BitmapData GetEnd() => At(End);
-        public BitmapData GetNext() => At(position.AddSeconds(1));
-        public BitmapData GetPrevious() => At(position.AddSeconds(-1));
+        public BitmapData GetBegin() => At((begin, end) => begin);
+        public BitmapData GetEnd() => At((begin, end) => end);
+        public BitmapData GetNext() => At((begin, end) => position.AddSeconds(1));
+        public BitmapData GetPrevious() => At((begin, end) => position.AddSeconds(-1));
 
         /// <summary>There is one sequence, so there is none before or after it.</summary>
         public BitmapData GetPreviousSequence() => null;
