@@ -65,8 +65,8 @@ namespace EvneNor.Tests
             Assert.Equal(StringTable.GetString165(), stored.Name);
             Assert.Equal(LicenseInformation.CounterMethodEnum.Static, stored.CounterMethod);
 
-            LicenseStore.UpdateItemCount(3);
-            Assert.Equal(3, LicenseStore.GetTotalMilestoneDevices());
+            LicenseStore.UpdateItemCount(1);
+            Assert.Equal(1, LicenseStore.GetTotalMilestoneDevices());
             // Zero leaves the list empty.
             LicenseStore.UpdateItemCount(0);
             Assert.Equal(0, LicenseStore.GetTotalMilestoneDevices());
