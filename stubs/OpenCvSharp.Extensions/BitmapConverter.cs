@@ -15,10 +15,12 @@ namespace OpenCvSharp.Extensions
             {
                 throw new ArgumentException("Only 8-bit, 3-channel images are converted.", nameof(src));
             }
-            Bitmap bitmap = new Bitmap(src.Width, src.Height, PixelFormat.Format24bppRgb);
-            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, src.Width, src.Height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-            byte[] row = new byte[src.Width * 3];
-            for (int y = 0; y < src.Height; y++)
+            int width = src.Width;
+            int height = src.Height;
+            Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            byte[] row = new byte[width * 3];
+            for (int y = 0; y < height; y++)
             {
                 Marshal.Copy(src.Ptr(y), row, 0, row.Length);
                 Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
