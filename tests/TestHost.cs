@@ -59,8 +59,7 @@ namespace EvneNor.Tests
         {
             Type type = target as Type ?? target.GetType();
             object instance = target is Type ? null : target;
-            FieldInfo field = type.GetField(name, Members);
-            return field != null ? field.GetValue(instance) : type.GetProperty(name, Members).GetValue(instance);
+            return type.GetField(name, Members).GetValue(instance);
         }
 
         internal static T Get<T>(object target, string name) => (T)Get(target, name);
