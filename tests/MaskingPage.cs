@@ -73,6 +73,20 @@ namespace EvneNor.Tests
             }
         }
 
+        /// <summary>
+        /// Saves the selected camera with the override on, heads off, thresholds 950 and 15 and one
+        /// drawn three-point mask.
+        /// </summary>
+        internal void SaveCameraSettings()
+        {
+            Check("overrideToggle", true);
+            Check("showCheckBox", false);
+            Field<TrackBar>("outsideTransitionTrackBar").Value = 950;
+            Field<TrackBar>("insideTransitionTrackBar").Value = 15;
+            DrawMask(40, 40, 200, 40, 200, 160, 42, 43);
+            Click("SaveCameraButton_Click");
+        }
+
         /// <summary>What is stored for the user on this object, or null.</summary>
         internal static XmlNode Stored(Guid objectId, string sid)
         {

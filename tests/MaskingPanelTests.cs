@@ -101,12 +101,7 @@ namespace EvneNor.Tests
             {
                 page.SelectUser("operator");
                 page.SelectCamera("Recorder North", "Entrances", "Front Door");
-                page.Check("overrideToggle", true);
-                page.Check("showCheckBox", false);
-                page.Field<TrackBar>("outsideTransitionTrackBar").Value = 950;
-                page.Field<TrackBar>("insideTransitionTrackBar").Value = 15;
-                page.DrawMask(40, 40, 200, 40, 200, 160, 42, 43);
-                page.Click("SaveCameraButton_Click");
+                page.SaveCameraSettings();
 
                 XmlNode stored = MaskingPage.Stored(TestHost.FrontDoor, TestHost.OperatorSid);
                 Assert.Equal("True", stored[StringTable.GetString37()].InnerText);

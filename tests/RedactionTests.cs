@@ -56,12 +56,7 @@ namespace EvneNor.Tests
             {
                 page.SelectUser("operator");
                 page.SelectCamera(path);
-                page.Check("overrideToggle", true);
-                page.Check("showCheckBox", false);
-                page.Field<System.Windows.Forms.TrackBar>("outsideTransitionTrackBar").Value = 950;
-                page.Field<System.Windows.Forms.TrackBar>("insideTransitionTrackBar").Value = 15;
-                page.DrawMask(40, 40, 200, 40, 200, 160, 42, 43);
-                page.Click("SaveCameraButton_Click");
+                page.SaveCameraSettings();
             }
         }
 
