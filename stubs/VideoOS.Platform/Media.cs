@@ -26,14 +26,11 @@ namespace VideoOS.Platform.Data
             height = frame.Height;
             System.Drawing.Imaging.BitmapData locked = frame.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
             stride = locked.Stride;
-            pixels = Marshal.AllocHGlobal(stride * height);
-            byte[] row = new byte[stride];
-            for (int y = 0; y < height; y++)
-            {
-                Marshal.Copy(locked.Scan0 + y * stride, row, 0, stride);
-                Marshal.Copy(row, 0, pixels + y * stride, stride);
-            }
+            byte[] bytes = new byte[stride * height];
+            Marshal.Copy(locked.Scan0, bytes, 0, bytes.Length);
             frame.UnlockBits(locked);
+            pixels = Marshal.AllocHGlobal(bytes.Length);
+            Marshal.Copy(bytes, 0, pixels, bytes.Length);
         }
 
         /// <summary>Takes over the pixels of the frame.</summary>
