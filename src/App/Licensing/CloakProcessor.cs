@@ -240,9 +240,10 @@ namespace App.Licensing
                 {
                     if (skipThread)
                     {
-                        // After a playback fetch fails the thread stays idle but alive until stop
-                        // is requested.
+                        // After a playback fetch fails the thread pauses before it goes on with
+                        // the detection queue and later playback times.
                         Thread.Sleep(3000);
+                        skipThread = false;
                         continue;
                     }
                     else
@@ -316,11 +317,15 @@ namespace App.Licensing
 
                         if (!playbackHandled)
                         {
-                            // This queue is filled by EnqueueFrame from another thread without a
-                            // lock around Enqueue, and is read here without one.
+                            // This queue is filled by EnqueueFrame from the detection thread; both
+                            // sides change it only under its lock.
                             if (_nmsQueueUpdate.Count > 0)
                             {
-                                var _newFrame = _nmsQueueUpdate.Dequeue();
+                                FrameData _newFrame;
+                                lock (_nmsQueueUpdate)
+                                {
+                                    _newFrame = _nmsQueueUpdate.Dequeue();
+                                }
 
                                 try
                                 {
@@ -439,12 +444,12 @@ namespace App.Licensing
             {
                 if (IsStopRequested() == false)
                 {
-                    _nmsQueueUpdate.Enqueue(_new);
-
-                    // keep the queue short to avoid holding onto image frames
-                    if (_nmsQueueUpdate.Count > 5)
+                    lock (_nmsQueueUpdate)
                     {
-                        lock (_nmsQueueUpdate)
+                        _nmsQueueUpdate.Enqueue(_new);
+
+                        // keep the queue short to avoid holding onto image frames
+                        if (_nmsQueueUpdate.Count > 5)
                         {
                             _nmsQueueUpdate.Dequeue().Dispose();
                         }
@@ -465,6 +470,7 @@ namespace App.Licensing
                 // default source skip
                 if (IsStopRequested() == true || RendererRun == false)
                 {
+                    (e as LiveContentEventArgs)?.LiveContent?.Dispose();
                     return;
                 }
 
@@ -478,6 +484,7 @@ namespace App.Licensing
                     {
                         _new.Dispose();
                     }
+                    (e as LiveContentEventArgs)?.LiveContent?.Dispose();
                     return;
                 }
 
@@ -981,7 +988,7 @@ namespace App.Licensing
             // gives a sparse seed mask that the dilations below grow into regions.
             mask.CopyTo(mat2, mat1);
             Cv2.CvtColor(mat2, mat2, ColorConversionCodes.RGB2GRAY);
-            mat2 &= 0x1;
+            Cv2.BitwiseAnd(mat2, new Scalar(1), mat2);
 
 
             Mat kernel = Cv2.GetStructuringElement(MorphShapes.Rect, new OpenCvSharp.Size(5, 5));
@@ -1021,6 +1028,11 @@ namespace App.Licensing
 
 
             mat2.Dispose();
+            mat1.Dispose();
+            mat3.Dispose();
+            mask.Dispose();
+            kernel.Dispose();
+            kernel2.Dispose();
         }
 
         /// <summary>
@@ -1106,12 +1118,15 @@ namespace App.Licensing
                 }
 
 
-                foreach (var emitGo in _nmsQueueUpdate)
+                lock (_nmsQueueUpdate)
                 {
-                    emitGo.Dispose();
-                }
+                    foreach (var emitGo in _nmsQueueUpdate)
+                    {
+                        emitGo.Dispose();
+                    }
 
-                _nmsQueueUpdate.Clear();
+                    _nmsQueueUpdate.Clear();
+                }
             }
             catch
             {
