@@ -7,14 +7,12 @@
  * refuses and writes zeros to its outputs.
  *
  * Detector: a plain stand-in, as no served package can run the product's detection model. It hands
- * out a handle (malloc'd: the caller frees it with Marshal.FreeHGlobal after the native dispose,
- * so the dispose does not free it), says whether the model file exists, keeps the last error text,
- * gives no output image and no detections. Returned strings stay valid after the call.
+ * out a handle that its dispose frees, says whether the model file exists, keeps the last error
+ * text, gives no output image and no detections. Returned strings stay valid after the call.
  */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
-#include <string.h>
 #include <unistd.h>
 
 static char machine_uuid[256];
@@ -128,8 +126,7 @@ const char *CSEvlelorObjectDetection_TrackCamera(void *output, int target_size, 
     return "";
 }
 
-/* The caller frees the handle itself; only its contents are cleared here. */
 void CSEvlelorObjectDetectionDispose(detector *handle)
 {
-    memset(handle, 0, sizeof *handle);
+    free(handle);
 }

@@ -93,9 +93,9 @@ namespace App.Licensing
                             IntPtr[] pointers = batch.Select(((FrameData, IntPtr) entry) => entry.Item2).ToArray();
                             // Caps the output at about three entries by dropping the oldest, so a
                             // slow consumer sees recent results rather than a growing backlog.
-                            if (outputQueue.Count > 2)
+                            if (outputQueue.Count > 2 && outputQueue.TryDequeue(out var dropped))
                             {
-                                outputQueue.TryDequeue(out var _);
+                                dropped.Item1.Dispose();
                             }
                             // The Item1 projection is lazy and is enumerated later by the consumer
                             // against the same batch object.
@@ -189,9 +189,6 @@ namespace App.Licensing
             if (detectorHandle != IntPtr.Zero)
             {
                 CSEvlelorObjectDetectionDispose(detectorHandle);
-                // The handle is freed with FreeHGlobal right after the native dispose, so it is
-                // released twice by two different mechanisms.
-                Marshal.FreeHGlobal(detectorHandle);
                 detectorHandle = IntPtr.Zero;
             }
             if (disposing)
