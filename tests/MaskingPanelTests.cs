@@ -6,6 +6,7 @@ using System.Xml;
 using App.Licensing;
 using Localization;
 using VideoOS.Platform;
+using VideoOS.Platform.Live;
 using Xunit;
 
 namespace EvneNor.Tests
@@ -127,10 +128,17 @@ namespace EvneNor.Tests
         [Fact]
         public void SelectingACameraShowsItsSnapshot()
         {
+            TestHost.LoadEditedSite(site => site.Descendants("camera")
+                .First(camera => (string)camera.Attribute("name") == "Back Door").Attribute("picture").Remove());
             using (MaskingPage page = new MaskingPage())
             {
-                page.SelectUser("operator");
+                // An offline camera sends no snapshot; its source stops when another is selected.
+                page.SelectUser("administrator");
+                page.SelectCamera("Recorder North", "Entrances", "Back Door");
+                BitmapLiveSource offline = page.Field<BitmapLiveSource>("snapshotSource");
+                Assert.True(offline.LiveModeStart);
                 page.SelectCamera("Recorder North", "Entrances", "Front Door");
+                Assert.False(offline.LiveModeStart);
                 PictureBox preview = page.Field<PictureBox>("previewPictureBox");
                 Assert.True(TestHost.WaitUntil(() => preview.Image != null));
                 // The picture's pixels are not compared: Mono's libgdiplus reads a 24-bit bitmap

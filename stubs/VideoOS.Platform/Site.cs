@@ -101,11 +101,17 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
-        /// The camera's picture, copied so that the file stays free.
+        /// The camera's picture, copied so that the file stays free; null for a camera without one,
+        /// which is offline and sends nothing.
         /// </summary>
         internal Bitmap LoadPicture(Guid cameraId)
         {
-            using (Bitmap file = new Bitmap(Path.Combine(folder, (string)cameras[cameraId].Attribute("picture"))))
+            string picture = (string)cameras[cameraId].Attribute("picture");
+            if (picture == null)
+            {
+                return null;
+            }
+            using (Bitmap file = new Bitmap(Path.Combine(folder, picture)))
             {
                 return new Bitmap(file);
             }

@@ -22,6 +22,10 @@ namespace App.Licensing
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                CloseSnapshotSource();
+            }
             base.Dispose(disposing);
         }
 

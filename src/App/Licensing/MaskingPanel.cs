@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using EvneNor;
@@ -29,6 +30,7 @@ namespace App.Licensing
         private readonly SolidBrush pointBrush = new SolidBrush(Color.FromArgb(255, 60, 159, 230));
         private readonly SolidBrush fillBrush = new SolidBrush(Color.FromArgb(150, 60, 159, 230));
         private Dictionary<string, bool> administrators = new Dictionary<string, bool>();
+        private BitmapLiveSource snapshotSource;
 
         public MaskingPanel()
         {
@@ -265,12 +267,6 @@ namespace App.Licensing
                     }
                 }
 
-                // Without a per-camera override the option groups are shown but stay disabled.
-                if (!overrideToggle.Checked)
-                {
-                    optionsGroup.Enabled = false;
-                    transitionGroup.Enabled = false;
-                }
                 if (!optionsModeCheckBox.Checked)
                 {
                     TransitionMode_Click(this, new EventArgs());
@@ -278,6 +274,12 @@ namespace App.Licensing
                 else
                 {
                     transitionModeCheckBox.Checked = false;
+                }
+                // Without a per-camera override the option groups are shown but stay disabled.
+                if (!overrideToggle.Checked)
+                {
+                    optionsGroup.Enabled = false;
+                    transitionGroup.Enabled = false;
                 }
             }
             else
@@ -920,15 +922,34 @@ namespace App.Licensing
             Item camera = (Item)cameraNode.Tag;
             if (camera != null)
             {
+                // The previous camera's source, if it has not delivered yet, is stopped first, so
+                // its late frame is not shown as this camera's snapshot.
+                CloseSnapshotSource();
                 // The 640x480 size requested here matches the reference frame in ScaleMasks, so
                 // stored mask coordinates line up with the snapshot.
                 BitmapLiveSource liveSource = new BitmapLiveSource(camera, BitmapFormat.BGR24);
+                snapshotSource = liveSource;
                 liveSource.FPS = 1;
                 liveSource.Width = 640;
                 liveSource.Height = 480;
                 liveSource.LiveContentEvent += LiveSource_LiveContentEvent;
                 liveSource.Init();
                 liveSource.LiveModeStart = true;
+            }
+        }
+
+        /// <summary>
+        /// Stops the snapshot source that has not delivered its frame, as an offline camera never
+        /// does.
+        /// </summary>
+        private void CloseSnapshotSource()
+        {
+            BitmapLiveSource liveSource = Interlocked.Exchange(ref snapshotSource, null);
+            if (liveSource != null)
+            {
+                liveSource.LiveContentEvent -= LiveSource_LiveContentEvent;
+                liveSource.LiveModeStart = false;
+                liveSource.Close();
             }
         }
 
@@ -963,6 +984,7 @@ namespace App.Licensing
                     frame.Dispose();
 
                     BitmapLiveSource liveSource = (BitmapLiveSource)sender;
+                    Interlocked.CompareExchange(ref snapshotSource, null, liveSource);
                     liveSource.LiveContentEvent -= LiveSource_LiveContentEvent;
                     liveSource.LiveModeStart = false;
                     liveSource.Close();
@@ -1229,7 +1251,10 @@ namespace App.Licensing
                     // reads the field newMask rather than the mask argument.
                     if (newMask != null && newMask.Points.Count > 0)
                     {
-                        e.Graphics.DrawLine(new Pen(fillBrush.Color, 2f), newMask.Points.Last(), lastMousePosition);
+                        using (Pen rubberBand = new Pen(fillBrush.Color, 2f))
+                        {
+                            e.Graphics.DrawLine(rubberBand, newMask.Points.Last(), lastMousePosition);
+                        }
                     }
                 }
             }
