@@ -81,10 +81,10 @@ namespace EvneNor.Tests
             RedactionToolbarInstance button = NewButton();
             try
             {
-                // Activate runs this on a task; Ctrl is not held.
-                TestHost.Call(button, "RequestReload");
+                // Activate (it names WPF) reads Ctrl at the click and runs this on a task. Ctrl is held.
+                TestHost.Call(button, "RequestReload", true);
                 Assert.True(TestHost.WaitUntil(() => request != null));
-                Assert.Equal(new KeyValuePair<string, bool>(TestHost.FrontDoor.ToString(), false), request);
+                Assert.Equal(new KeyValuePair<string, bool>(TestHost.FrontDoor.ToString(), true), request);
             }
             finally
             {

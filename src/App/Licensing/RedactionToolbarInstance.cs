@@ -87,9 +87,11 @@ namespace App.Licensing
 		{
 			try
 			{
-				// Runs off the UI thread, yet ModifierKeys is still read there; the Ctrl state is
-				// sampled when the task runs, not when the button was clicked.
-				System.Threading.Tasks.Task.Run(new Action(this.RequestReload));
+				// Holding Ctrl while pressing the button asks for mosaic-only display instead of a
+				// plain toggle. ModifierKeys is read here, on the UI thread at the click, and the
+				// request is posted off it.
+				bool showMosaicOnly = (Control.ModifierKeys & Keys.Control) == Keys.Control;
+				System.Threading.Tasks.Task.Run(() => this.RequestReload(showMosaicOnly));
 			}
 			catch (Exception ex)
 			{
@@ -109,16 +111,10 @@ namespace App.Licensing
 			catch { }
 		}
 
-        private void RequestReload()
+        private void RequestReload(bool showMosaicOnly)
         {                
-            bool showMosaicOnly = false;
             string channelID = this.viewItem.Properties[Localization.StringTable.GetString64()];
             
-            // Holding Ctrl while pressing the button asks for mosaic-only display instead of a
-            // plain toggle.
-            if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
-                showMosaicOnly = true;
-
             Message mess = new Message(EvneNorDefinition.reloadMessageId) { Data = new KeyValuePair<string, bool>(channelID, showMosaicOnly) };
             EnvironmentManager.Instance.PostMessage(mess);
         }
