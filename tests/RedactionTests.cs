@@ -235,6 +235,22 @@ namespace EvneNor.Tests
         }
 
         [Fact]
+        public void LiveFramesAreQueuedForDetectionAndEachIsReleased()
+        {
+            CloakProcessor processor = NewProcessor(Settings(true), Rights(2, false));
+            ConcurrentQueue<FrameData> detection = TestHost.Get<ConcurrentQueue<FrameData>>(processor, "_mainFrameQueue");
+            BitmapLiveSource live = TestHost.Get<BitmapLiveSource>(processor, "_bitmapLiveSource");
+            List<LiveSourceBitmapContent> frames = new List<LiveSourceBitmapContent>();
+            live.LiveContentEvent += (sender, e) => frames.Add(((LiveContentEventArgs)e).LiveContent);
+            live.LiveModeStart = true;
+            // Nothing takes frames for detection here, so once six wait every other frame is skipped.
+            Assert.True(TestHost.WaitUntil(() => frames.Count >= 9));
+            live.LiveModeStart = false;
+            Assert.InRange(detection.Count, 5, 6);
+            Assert.All(frames, frame => Assert.Equal(IntPtr.Zero, frame.GetPlanePointer(0)));
+        }
+
+        [Fact]
         public void AManagerKeepsOneSessionPerCameraAndHandsItNewSettings()
         {
             EnvironmentManager.Instance.Mode = Mode.ClientPlayback;
@@ -271,6 +287,8 @@ namespace EvneNor.Tests
             Assert.True(session.IsStopRequested());
             Assert.False(manager.Contains(id));
             Assert.True(pipeline.Join(5000));
+            // The native dispose frees the detector's handle, once.
+            TestHost.Get<ObjectDetector>(manager, "detector").Dispose();
         }
     }
 }

@@ -459,7 +459,12 @@ namespace EvneNor
                   catch (Exception)
                   {
                   }
-                  UpdateAIDetectionsForCamera(keyValuePair.Key, detectionVisibility2, video_Window_Width, video_Window_Height, keyValuePair.Value);
+                  // The settings are recorded on the UI dispatcher, where viewers open and read
+                  // cameraSettings, not on this task.
+                  Application.Current.Dispatcher.Invoke(delegate
+                  {
+                    UpdateAIDetectionsForCamera(keyValuePair.Key, detectionVisibility2, video_Window_Width, video_Window_Height, keyValuePair.Value);
+                  });
                 }
                 else
                 {

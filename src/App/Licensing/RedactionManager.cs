@@ -136,18 +136,21 @@ namespace App.Licensing
 		{
 			bool created;
 			object sessionObj;
-			// The lookup and the insert are separate steps, so two concurrent calls for one
-			// channel can both create a session and both increment ItemCount.
-			if (!this.sessions.TryGetValue(channelID, out sessionObj))
+			// The lookup and the insert run under one lock, so two concurrent calls for one
+			// channel create one session and increment ItemCount once.
+			lock (this.sessions)
 			{
-				CloakProcessor newSession = new CloakProcessor(detConfig, itm, channelID, bounds, initialStatus);
-				this.sessions[channelID] = newSession;
-				this.ItemCount++;
-				created = true;
-			}
-			else
-			{
-				created = false;
+				if (!this.sessions.TryGetValue(channelID, out sessionObj))
+				{
+					CloakProcessor newSession = new CloakProcessor(detConfig, itm, channelID, bounds, initialStatus);
+					this.sessions[channelID] = newSession;
+					this.ItemCount++;
+					created = true;
+				}
+				else
+				{
+					created = false;
+				}
 			}
 			
 			// Posted whether or not a session was created, so toolbar buttons for this channel
@@ -244,7 +247,10 @@ namespace App.Licensing
 				isTerminating = true;
 				// Signal the detector to stop so the pipeline does not keep
 				// waiting on the next frame
-				this.detector.IsStopped = true;
+				if (this.detector != null)
+				{
+					this.detector.IsStopped = true;
+				}
 
 				foreach (var obj in sessions.Values)
 				{
