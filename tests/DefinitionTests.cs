@@ -67,9 +67,9 @@ namespace EvneNor.Tests
             using (MaskingPage page = new MaskingPage())
             {
                 page.SelectUser("operator");
-                page.Check("contourOnlyToggle", true);
-                page.Field<NumericUpDown>("maskTransitionNumeric").Value = 3;
-                page.Check("foregroundToggle", true);
+                page.Check("switchingAllowedToggle", true);
+                page.Field<NumericUpDown>("playbackDaysNumeric").Value = 3;
+                page.Check("solidColorToggle", true);
                 page.Click("SaveUserButton_Click");
             }
             EvneNorDefinition definition = new EvneNorDefinition();

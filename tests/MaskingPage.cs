@@ -74,15 +74,15 @@ namespace EvneNor.Tests
         }
 
         /// <summary>
-        /// Saves the selected camera with the override on, heads off, thresholds 950 and 15 and one
+        /// Saves the selected camera with redaction on, heads off, thresholds 950 and 15 and one
         /// drawn three-point mask.
         /// </summary>
         internal void SaveCameraSettings()
         {
-            Check("overrideToggle", true);
-            Check("showCheckBox", false);
-            Field<TrackBar>("outsideTransitionTrackBar").Value = 950;
-            Field<TrackBar>("insideTransitionTrackBar").Value = 15;
+            Check("redactionToggle", true);
+            Check("headCheckBox", false);
+            Field<TrackBar>("thresholdTrackBar").Value = 950;
+            Field<TrackBar>("blurTrackBar").Value = 15;
             DrawMask(40, 40, 200, 40, 200, 160, 42, 43);
             Click("SaveCameraButton_Click");
         }

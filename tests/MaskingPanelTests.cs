@@ -62,36 +62,36 @@ namespace EvneNor.Tests
             using (MaskingPage page = new MaskingPage())
             {
                 page.SelectUser("operator");
-                page.Check("contourOnlyToggle", true);
-                page.Field<NumericUpDown>("maskTransitionNumeric").Value = 3;
-                page.Check("foregroundToggle", true);
-                page.Check("sendKillToggle", false);
+                page.Check("switchingAllowedToggle", true);
+                page.Field<NumericUpDown>("playbackDaysNumeric").Value = 3;
+                page.Check("solidColorToggle", true);
+                page.Check("playbackExportToggle", false);
                 page.Click("SaveUserButton_Click");
 
                 page.SelectUser("administrator");
                 page.SelectUser("operator");
-                Assert.True(page.Field<CheckBox>("contourOnlyToggle").Checked);
-                Assert.True(page.Field<CheckBox>("contourOnlyToggle").Enabled);
-                Assert.Equal(3, page.Field<NumericUpDown>("maskTransitionNumeric").Value);
-                Assert.True(page.Field<CheckBox>("foregroundToggle").Checked);
-                Assert.False(page.Field<CheckBox>("sendKillToggle").Checked);
+                Assert.True(page.Field<CheckBox>("switchingAllowedToggle").Checked);
+                Assert.True(page.Field<CheckBox>("switchingAllowedToggle").Enabled);
+                Assert.Equal(3, page.Field<NumericUpDown>("playbackDaysNumeric").Value);
+                Assert.True(page.Field<CheckBox>("solidColorToggle").Checked);
+                Assert.False(page.Field<CheckBox>("playbackExportToggle").Checked);
             }
         }
 
         [Fact]
-        public void AdministratorsHaveContourOnlyForcedOnAndLocked()
+        public void AdministratorsHaveSwitchingForcedOnAndLocked()
         {
             using (MaskingPage page = new MaskingPage())
             {
                 foreach (string administrator in new[] { "administrator", MaskingPage.Guard })
                 {
                     page.SelectUser(administrator);
-                    Assert.True(page.Field<CheckBox>("contourOnlyToggle").Checked);
-                    Assert.False(page.Field<CheckBox>("contourOnlyToggle").Enabled);
+                    Assert.True(page.Field<CheckBox>("switchingAllowedToggle").Checked);
+                    Assert.False(page.Field<CheckBox>("switchingAllowedToggle").Enabled);
                 }
                 page.SelectUser("operator");
-                Assert.False(page.Field<CheckBox>("contourOnlyToggle").Checked);
-                Assert.True(page.Field<CheckBox>("contourOnlyToggle").Enabled);
+                Assert.False(page.Field<CheckBox>("switchingAllowedToggle").Checked);
+                Assert.True(page.Field<CheckBox>("switchingAllowedToggle").Enabled);
             }
         }
 
@@ -111,14 +111,14 @@ namespace EvneNor.Tests
                 Assert.Equal(new[] { 40, 40, 160 }.Select(y => (int)(y * 480d / page.PreviewHeight)), mask.Points.Select(p => p.Y));
 
                 page.SelectCamera("Recorder South", "Parking", "Gate");
-                Assert.False(page.Field<CheckBox>("overrideToggle").Checked);
+                Assert.False(page.Field<CheckBox>("redactionToggle").Checked);
                 Assert.Empty(page.Field<List<MaskingPoints>>("masks"));
                 page.SelectCamera("Recorder North", "Entrances", "Front Door");
-                Assert.True(page.Field<CheckBox>("overrideToggle").Checked);
-                Assert.False(page.Field<CheckBox>("showCheckBox").Checked);
-                Assert.True(page.Field<CheckBox>("maskCheckBox").Checked);
-                Assert.Equal(950, page.Field<TrackBar>("outsideTransitionTrackBar").Value);
-                Assert.Equal(15, page.Field<TrackBar>("insideTransitionTrackBar").Value);
+                Assert.True(page.Field<CheckBox>("redactionToggle").Checked);
+                Assert.False(page.Field<CheckBox>("headCheckBox").Checked);
+                Assert.True(page.Field<CheckBox>("bodyCheckBox").Checked);
+                Assert.Equal(950, page.Field<TrackBar>("thresholdTrackBar").Value);
+                Assert.Equal(15, page.Field<TrackBar>("blurTrackBar").Value);
                 Point corner = Assert.Single(page.Field<List<MaskingPoints>>("masks")).Points[1];
                 Assert.InRange(corner.X, 199, 200);
                 Assert.InRange(corner.Y, 39, 40);

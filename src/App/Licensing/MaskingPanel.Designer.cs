@@ -49,40 +49,40 @@ namespace App.Licensing
             this.insideMoreLabel = new System.Windows.Forms.Label();
             this.outsideClearLabel = new System.Windows.Forms.Label();
             this.outsideMoreLabel = new System.Windows.Forms.Label();
-            this.insideTransitionTrackBar = new System.Windows.Forms.TrackBar();
+            this.blurTrackBar = new System.Windows.Forms.TrackBar();
             this.insideTransitionLabel = new System.Windows.Forms.Label();
             this.outsideTransitionLabel = new System.Windows.Forms.Label();
-            this.outsideTransitionTrackBar = new System.Windows.Forms.TrackBar();
+            this.thresholdTrackBar = new System.Windows.Forms.TrackBar();
             this.optionsGroup = new System.Windows.Forms.GroupBox();
-            this.alwaysUnmaskCheckBox = new System.Windows.Forms.CheckBox();
-            this.maskCheckBox = new System.Windows.Forms.CheckBox();
-            this.showCheckBox = new System.Windows.Forms.CheckBox();
+            this.numberPlateCheckBox = new System.Windows.Forms.CheckBox();
+            this.bodyCheckBox = new System.Windows.Forms.CheckBox();
+            this.headCheckBox = new System.Windows.Forms.CheckBox();
             this.saveCameraButton = new System.Windows.Forms.Button();
             this.optionsModeCheckBox = new System.Windows.Forms.CheckBox();
-            this.overrideToggle = new ToggleSwitch();
+            this.redactionToggle = new ToggleSwitch();
             this.saveUserButton = new System.Windows.Forms.Button();
             this.maskTransitionLabel = new System.Windows.Forms.Label();
-            this.maskTransitionNumeric = new System.Windows.Forms.NumericUpDown();
+            this.playbackDaysNumeric = new System.Windows.Forms.NumericUpDown();
             this.previewPictureBox = new System.Windows.Forms.PictureBox();
             this.sendKillGroup = new System.Windows.Forms.GroupBox();
             this.sendKillLabel = new System.Windows.Forms.Label();
             this.sendKillTitleLabel = new System.Windows.Forms.Label();
-            this.sendKillToggle = new ToggleSwitch();
+            this.playbackExportToggle = new ToggleSwitch();
             this.userPanel = new Panel();
             this.userSettingsTitleLabel = new System.Windows.Forms.Label();
             this.userMaskGroup = new System.Windows.Forms.GroupBox();
             this.foregroundLabel = new System.Windows.Forms.Label();
             this.maskTransitionClearLabel = new System.Windows.Forms.Label();
             this.contourOnlyLabel = new System.Windows.Forms.Label();
-            this.contourOnlyToggle = new ToggleSwitch();
-            this.foregroundToggle = new ToggleSwitch();
+            this.switchingAllowedToggle = new ToggleSwitch();
+            this.solidColorToggle = new ToggleSwitch();
             this.userMaskTitleLabel = new System.Windows.Forms.Label();
             this.cameraSettingsGroup.SuspendLayout();
             this.transitionGroup.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.insideTransitionTrackBar)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.outsideTransitionTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.blurTrackBar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.thresholdTrackBar)).BeginInit();
             this.optionsGroup.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.maskTransitionNumeric)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.playbackDaysNumeric)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.previewPictureBox)).BeginInit();
             this.sendKillGroup.SuspendLayout();
             this.userPanel.SuspendLayout();
@@ -121,7 +121,7 @@ namespace App.Licensing
             this.cameraSettingsGroup.Controls.Add(this.optionsGroup);
             this.cameraSettingsGroup.Controls.Add(this.saveCameraButton);
             this.cameraSettingsGroup.Controls.Add(this.optionsModeCheckBox);
-            this.cameraSettingsGroup.Controls.Add(this.overrideToggle);
+            this.cameraSettingsGroup.Controls.Add(this.redactionToggle);
             this.cameraSettingsGroup.Enabled = false;
             this.cameraSettingsGroup.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.cameraSettingsGroup.Location = new System.Drawing.Point(1155, 30);
@@ -183,10 +183,10 @@ namespace App.Licensing
             this.transitionGroup.Controls.Add(this.insideMoreLabel);
             this.transitionGroup.Controls.Add(this.outsideClearLabel);
             this.transitionGroup.Controls.Add(this.outsideMoreLabel);
-            this.transitionGroup.Controls.Add(this.insideTransitionTrackBar);
+            this.transitionGroup.Controls.Add(this.blurTrackBar);
             this.transitionGroup.Controls.Add(this.insideTransitionLabel);
             this.transitionGroup.Controls.Add(this.outsideTransitionLabel);
-            this.transitionGroup.Controls.Add(this.outsideTransitionTrackBar);
+            this.transitionGroup.Controls.Add(this.thresholdTrackBar);
             this.transitionGroup.Location = new System.Drawing.Point(37, 325);
             this.transitionGroup.Name = StringTable.GetString93();
             this.transitionGroup.Size = new System.Drawing.Size(412, 223);
@@ -230,17 +230,17 @@ namespace App.Licensing
             this.outsideMoreLabel.TabIndex = 4;
             this.outsideMoreLabel.Text = StringTable.GetString97();
             // 
-            // insideTransitionTrackBar
+            // blurTrackBar
             // 
-            this.insideTransitionTrackBar.Location = new System.Drawing.Point(58, 158);
-            this.insideTransitionTrackBar.Maximum = 41;
-            this.insideTransitionTrackBar.Minimum = 5;
-            this.insideTransitionTrackBar.Name = StringTable.GetString100();
-            this.insideTransitionTrackBar.Size = new System.Drawing.Size(303, 56);
-            this.insideTransitionTrackBar.SmallChange = 2;
-            this.insideTransitionTrackBar.TabIndex = 3;
-            this.insideTransitionTrackBar.TickFrequency = 2;
-            this.insideTransitionTrackBar.Value = 9;
+            this.blurTrackBar.Location = new System.Drawing.Point(58, 158);
+            this.blurTrackBar.Maximum = 41;
+            this.blurTrackBar.Minimum = 5;
+            this.blurTrackBar.Name = StringTable.GetString100();
+            this.blurTrackBar.Size = new System.Drawing.Size(303, 56);
+            this.blurTrackBar.SmallChange = 2;
+            this.blurTrackBar.TabIndex = 3;
+            this.blurTrackBar.TickFrequency = 2;
+            this.blurTrackBar.Value = 9;
             // 
             // insideTransitionLabel
             // 
@@ -262,59 +262,59 @@ namespace App.Licensing
             this.outsideTransitionLabel.TabIndex = 1;
             this.outsideTransitionLabel.Text = StringTable.GetString105();
             // 
-            // outsideTransitionTrackBar
+            // thresholdTrackBar
             // 
-            this.outsideTransitionTrackBar.Location = new System.Drawing.Point(58, 58);
-            this.outsideTransitionTrackBar.Maximum = 1000;
-            this.outsideTransitionTrackBar.Minimum = 900;
-            this.outsideTransitionTrackBar.Name = StringTable.GetString106();
-            this.outsideTransitionTrackBar.Size = new System.Drawing.Size(302, 56);
-            this.outsideTransitionTrackBar.SmallChange = 5;
-            this.outsideTransitionTrackBar.TabIndex = 0;
-            this.outsideTransitionTrackBar.TickFrequency = 5;
-            this.outsideTransitionTrackBar.Value = 980;
+            this.thresholdTrackBar.Location = new System.Drawing.Point(58, 58);
+            this.thresholdTrackBar.Maximum = 1000;
+            this.thresholdTrackBar.Minimum = 900;
+            this.thresholdTrackBar.Name = StringTable.GetString106();
+            this.thresholdTrackBar.Size = new System.Drawing.Size(302, 56);
+            this.thresholdTrackBar.SmallChange = 5;
+            this.thresholdTrackBar.TabIndex = 0;
+            this.thresholdTrackBar.TickFrequency = 5;
+            this.thresholdTrackBar.Value = 980;
             // 
             // optionsGroup
             // 
             this.optionsGroup.AutoSize = true;
-            this.optionsGroup.Controls.Add(this.alwaysUnmaskCheckBox);
-            this.optionsGroup.Controls.Add(this.maskCheckBox);
-            this.optionsGroup.Controls.Add(this.showCheckBox);
+            this.optionsGroup.Controls.Add(this.numberPlateCheckBox);
+            this.optionsGroup.Controls.Add(this.bodyCheckBox);
+            this.optionsGroup.Controls.Add(this.headCheckBox);
             this.optionsGroup.Location = new System.Drawing.Point(37, 198);
             this.optionsGroup.Name = StringTable.GetString107();
             this.optionsGroup.Size = new System.Drawing.Size(412, 121);
             this.optionsGroup.TabIndex = 7;
             this.optionsGroup.TabStop = false;
             // 
-            // alwaysUnmaskCheckBox
+            // numberPlateCheckBox
             // 
-            this.alwaysUnmaskCheckBox.AutoSize = true;
-            this.alwaysUnmaskCheckBox.Location = new System.Drawing.Point(24, 73);
-            this.alwaysUnmaskCheckBox.Name = StringTable.GetString108();
-            this.alwaysUnmaskCheckBox.Size = new System.Drawing.Size(114, 20);
-            this.alwaysUnmaskCheckBox.TabIndex = 5;
-            this.alwaysUnmaskCheckBox.Text = StringTable.GetString109();
-            this.alwaysUnmaskCheckBox.UseVisualStyleBackColor = true;
+            this.numberPlateCheckBox.AutoSize = true;
+            this.numberPlateCheckBox.Location = new System.Drawing.Point(24, 73);
+            this.numberPlateCheckBox.Name = StringTable.GetString108();
+            this.numberPlateCheckBox.Size = new System.Drawing.Size(114, 20);
+            this.numberPlateCheckBox.TabIndex = 5;
+            this.numberPlateCheckBox.Text = StringTable.GetString109();
+            this.numberPlateCheckBox.UseVisualStyleBackColor = true;
             // 
-            // maskCheckBox
+            // bodyCheckBox
             // 
-            this.maskCheckBox.AutoSize = true;
-            this.maskCheckBox.Location = new System.Drawing.Point(24, 48);
-            this.maskCheckBox.Name = StringTable.GetString110();
-            this.maskCheckBox.Size = new System.Drawing.Size(61, 20);
-            this.maskCheckBox.TabIndex = 4;
-            this.maskCheckBox.Text = StringTable.GetString111();
-            this.maskCheckBox.UseVisualStyleBackColor = true;
+            this.bodyCheckBox.AutoSize = true;
+            this.bodyCheckBox.Location = new System.Drawing.Point(24, 48);
+            this.bodyCheckBox.Name = StringTable.GetString110();
+            this.bodyCheckBox.Size = new System.Drawing.Size(61, 20);
+            this.bodyCheckBox.TabIndex = 4;
+            this.bodyCheckBox.Text = StringTable.GetString111();
+            this.bodyCheckBox.UseVisualStyleBackColor = true;
             // 
-            // showCheckBox
+            // headCheckBox
             // 
-            this.showCheckBox.AutoSize = true;
-            this.showCheckBox.Location = new System.Drawing.Point(24, 22);
-            this.showCheckBox.Name = StringTable.GetString112();
-            this.showCheckBox.Size = new System.Drawing.Size(62, 20);
-            this.showCheckBox.TabIndex = 3;
-            this.showCheckBox.Text = StringTable.GetString113();
-            this.showCheckBox.UseVisualStyleBackColor = true;
+            this.headCheckBox.AutoSize = true;
+            this.headCheckBox.Location = new System.Drawing.Point(24, 22);
+            this.headCheckBox.Name = StringTable.GetString112();
+            this.headCheckBox.Size = new System.Drawing.Size(62, 20);
+            this.headCheckBox.TabIndex = 3;
+            this.headCheckBox.Text = StringTable.GetString113();
+            this.headCheckBox.UseVisualStyleBackColor = true;
             // 
             // saveCameraButton
             // 
@@ -339,17 +339,17 @@ namespace App.Licensing
             this.optionsModeCheckBox.UseVisualStyleBackColor = true;
             this.optionsModeCheckBox.Click += new System.EventHandler(this.OptionsMode_Click);
             // 
-            // overrideToggle
+            // redactionToggle
             // 
-            this.overrideToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F);
-            this.overrideToggle.Location = new System.Drawing.Point(253, 33);
-            this.overrideToggle.Name = StringTable.GetString118();
-            this.overrideToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
-            this.overrideToggle.Size = new System.Drawing.Size(68, 40);
-            this.overrideToggle.TabIndex = 0;
-            this.overrideToggle.Text = StringTable.GetString119();
-            this.overrideToggle.UseVisualStyleBackColor = true;
-            this.overrideToggle.CheckedChanged += new System.EventHandler(this.OverrideToggle_CheckedChanged);
+            this.redactionToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F);
+            this.redactionToggle.Location = new System.Drawing.Point(253, 33);
+            this.redactionToggle.Name = StringTable.GetString118();
+            this.redactionToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
+            this.redactionToggle.Size = new System.Drawing.Size(68, 40);
+            this.redactionToggle.TabIndex = 0;
+            this.redactionToggle.Text = StringTable.GetString119();
+            this.redactionToggle.UseVisualStyleBackColor = true;
+            this.redactionToggle.CheckedChanged += new System.EventHandler(this.RedactionToggle_CheckedChanged);
             // 
             // saveUserButton
             // 
@@ -370,17 +370,17 @@ namespace App.Licensing
             this.maskTransitionLabel.TabIndex = 40;
             this.maskTransitionLabel.Text = StringTable.GetString122();
             // 
-            // maskTransitionNumeric
+            // playbackDaysNumeric
             // 
-            this.maskTransitionNumeric.Location = new System.Drawing.Point(307, 99);
-            this.maskTransitionNumeric.Maximum = new decimal(new int[] {
+            this.playbackDaysNumeric.Location = new System.Drawing.Point(307, 99);
+            this.playbackDaysNumeric.Maximum = new decimal(new int[] {
             1000,
             0,
             0,
             0});
-            this.maskTransitionNumeric.Name = StringTable.GetString123();
-            this.maskTransitionNumeric.Size = new System.Drawing.Size(52, 23);
-            this.maskTransitionNumeric.TabIndex = 4;
+            this.playbackDaysNumeric.Name = StringTable.GetString123();
+            this.playbackDaysNumeric.Size = new System.Drawing.Size(52, 23);
+            this.playbackDaysNumeric.TabIndex = 4;
             // 
             // previewPictureBox
             // 
@@ -401,7 +401,7 @@ namespace App.Licensing
             // 
             this.sendKillGroup.Controls.Add(this.sendKillLabel);
             this.sendKillGroup.Controls.Add(this.sendKillTitleLabel);
-            this.sendKillGroup.Controls.Add(this.sendKillToggle);
+            this.sendKillGroup.Controls.Add(this.playbackExportToggle);
             this.sendKillGroup.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.sendKillGroup.Location = new System.Drawing.Point(26, 236);
             this.sendKillGroup.Name = StringTable.GetString125();
@@ -429,17 +429,17 @@ namespace App.Licensing
             this.sendKillTitleLabel.TabIndex = 7;
             this.sendKillTitleLabel.Text = StringTable.GetString129();
             // 
-            // sendKillToggle
+            // playbackExportToggle
             // 
-            this.sendKillToggle.AutoSize = true;
-            this.sendKillToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.sendKillToggle.Location = new System.Drawing.Point(297, 23);
-            this.sendKillToggle.Name = StringTable.GetString130();
-            this.sendKillToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
-            this.sendKillToggle.Size = new System.Drawing.Size(63, 36);
-            this.sendKillToggle.TabIndex = 6;
-            this.sendKillToggle.Text = StringTable.GetString119();
-            this.sendKillToggle.UseVisualStyleBackColor = true;
+            this.playbackExportToggle.AutoSize = true;
+            this.playbackExportToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.playbackExportToggle.Location = new System.Drawing.Point(297, 23);
+            this.playbackExportToggle.Name = StringTable.GetString130();
+            this.playbackExportToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
+            this.playbackExportToggle.Size = new System.Drawing.Size(63, 36);
+            this.playbackExportToggle.TabIndex = 6;
+            this.playbackExportToggle.Text = StringTable.GetString119();
+            this.playbackExportToggle.UseVisualStyleBackColor = true;
             // 
             // userPanel
             // 
@@ -469,10 +469,10 @@ namespace App.Licensing
             this.userMaskGroup.Controls.Add(this.foregroundLabel);
             this.userMaskGroup.Controls.Add(this.maskTransitionClearLabel);
             this.userMaskGroup.Controls.Add(this.contourOnlyLabel);
-            this.userMaskGroup.Controls.Add(this.contourOnlyToggle);
+            this.userMaskGroup.Controls.Add(this.switchingAllowedToggle);
             this.userMaskGroup.Controls.Add(this.maskTransitionLabel);
-            this.userMaskGroup.Controls.Add(this.foregroundToggle);
-            this.userMaskGroup.Controls.Add(this.maskTransitionNumeric);
+            this.userMaskGroup.Controls.Add(this.solidColorToggle);
+            this.userMaskGroup.Controls.Add(this.playbackDaysNumeric);
             this.userMaskGroup.Controls.Add(this.userMaskTitleLabel);
             this.userMaskGroup.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.userMaskGroup.Location = new System.Drawing.Point(25, 32);
@@ -508,27 +508,27 @@ namespace App.Licensing
             this.contourOnlyLabel.TabIndex = 41;
             this.contourOnlyLabel.Text = StringTable.GetString140();
             // 
-            // contourOnlyToggle
+            // switchingAllowedToggle
             // 
-            this.contourOnlyToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.contourOnlyToggle.Location = new System.Drawing.Point(296, 28);
-            this.contourOnlyToggle.Name = StringTable.GetString141();
-            this.contourOnlyToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
-            this.contourOnlyToggle.Size = new System.Drawing.Size(63, 36);
-            this.contourOnlyToggle.TabIndex = 2;
-            this.contourOnlyToggle.Text = StringTable.GetString119();
-            this.contourOnlyToggle.UseVisualStyleBackColor = true;
+            this.switchingAllowedToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.switchingAllowedToggle.Location = new System.Drawing.Point(296, 28);
+            this.switchingAllowedToggle.Name = StringTable.GetString141();
+            this.switchingAllowedToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
+            this.switchingAllowedToggle.Size = new System.Drawing.Size(63, 36);
+            this.switchingAllowedToggle.TabIndex = 2;
+            this.switchingAllowedToggle.Text = StringTable.GetString119();
+            this.switchingAllowedToggle.UseVisualStyleBackColor = true;
             // 
-            // foregroundToggle
+            // solidColorToggle
             // 
-            this.foregroundToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.foregroundToggle.Location = new System.Drawing.Point(296, 58);
-            this.foregroundToggle.Name = StringTable.GetString142();
-            this.foregroundToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
-            this.foregroundToggle.Size = new System.Drawing.Size(63, 36);
-            this.foregroundToggle.TabIndex = 5;
-            this.foregroundToggle.Text = StringTable.GetString119();
-            this.foregroundToggle.UseVisualStyleBackColor = true;
+            this.solidColorToggle.Font = new System.Drawing.Font(StringTable.GetString81(), 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.solidColorToggle.Location = new System.Drawing.Point(296, 58);
+            this.solidColorToggle.Name = StringTable.GetString142();
+            this.solidColorToggle.Padding = new System.Windows.Forms.Padding(8, 8, 8, 8);
+            this.solidColorToggle.Size = new System.Drawing.Size(63, 36);
+            this.solidColorToggle.TabIndex = 5;
+            this.solidColorToggle.Text = StringTable.GetString119();
+            this.solidColorToggle.UseVisualStyleBackColor = true;
             // 
             // userMaskTitleLabel
             // 
@@ -557,11 +557,11 @@ namespace App.Licensing
             this.cameraSettingsGroup.PerformLayout();
             this.transitionGroup.ResumeLayout(false);
             this.transitionGroup.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.insideTransitionTrackBar)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.outsideTransitionTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.blurTrackBar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.thresholdTrackBar)).EndInit();
             this.optionsGroup.ResumeLayout(false);
             this.optionsGroup.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.maskTransitionNumeric)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.playbackDaysNumeric)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.previewPictureBox)).EndInit();
             this.sendKillGroup.ResumeLayout(false);
             this.sendKillGroup.PerformLayout();
@@ -588,20 +588,20 @@ namespace App.Licensing
         private System.Windows.Forms.Label insideMoreLabel;
         private System.Windows.Forms.Label outsideClearLabel;
         private System.Windows.Forms.Label outsideMoreLabel;
-        private System.Windows.Forms.TrackBar insideTransitionTrackBar;
+        private System.Windows.Forms.TrackBar blurTrackBar;
         private System.Windows.Forms.Label insideTransitionLabel;
         private System.Windows.Forms.Label outsideTransitionLabel;
-        private System.Windows.Forms.TrackBar outsideTransitionTrackBar;
+        private System.Windows.Forms.TrackBar thresholdTrackBar;
         private System.Windows.Forms.GroupBox optionsGroup;
-        private System.Windows.Forms.CheckBox alwaysUnmaskCheckBox;
-        private System.Windows.Forms.CheckBox maskCheckBox;
-        private System.Windows.Forms.CheckBox showCheckBox;
+        private System.Windows.Forms.CheckBox numberPlateCheckBox;
+        private System.Windows.Forms.CheckBox bodyCheckBox;
+        private System.Windows.Forms.CheckBox headCheckBox;
         private System.Windows.Forms.Button saveCameraButton;
         private System.Windows.Forms.CheckBox optionsModeCheckBox;
-        private ToggleSwitch overrideToggle;
+        private ToggleSwitch redactionToggle;
         private System.Windows.Forms.Button saveUserButton;
         private System.Windows.Forms.Label maskTransitionLabel;
-        private System.Windows.Forms.NumericUpDown maskTransitionNumeric;
+        private System.Windows.Forms.NumericUpDown playbackDaysNumeric;
         private System.Windows.Forms.PictureBox previewPictureBox;
         private System.Windows.Forms.GroupBox sendKillGroup;
         private System.Windows.Forms.Panel userPanel;
@@ -612,9 +612,9 @@ namespace App.Licensing
         private Label sendKillLabel;
         private Label foregroundLabel;
         private Label contourOnlyLabel;
-        private ToggleSwitch sendKillToggle;
-        private ToggleSwitch contourOnlyToggle;
-        private ToggleSwitch foregroundToggle;
+        private ToggleSwitch playbackExportToggle;
+        private ToggleSwitch switchingAllowedToggle;
+        private ToggleSwitch solidColorToggle;
         private Label maskTransitionClearLabel;
     }
 }

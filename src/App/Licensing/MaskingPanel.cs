@@ -200,7 +200,7 @@ namespace App.Licensing
                                             XmlNode enabledNode = userSettings.SelectSingleNode(StringTable.GetString37());
                                             if (enabledNode != null)
                                             {
-                                                overrideToggle.Checked = bool.Parse(enabledNode.InnerText);
+                                                redactionToggle.Checked = bool.Parse(enabledNode.InnerText);
                                             }
                                         }
                                         catch
@@ -209,39 +209,39 @@ namespace App.Licensing
 
                                         if (userSettings.SelectSingleNode(StringTable.GetString38()) != null)
                                         {
-                                            XmlNode sendNode = userSettings.SelectSingleNode(StringTable.GetString39());
-                                            if (sendNode != null)
+                                            XmlNode detectionNode = userSettings.SelectSingleNode(StringTable.GetString39());
+                                            if (detectionNode != null)
                                             {
-                                                XmlNode optionsModeNode = sendNode.SelectSingleNode(StringTable.GetString40());
+                                                XmlNode optionsModeNode = detectionNode.SelectSingleNode(StringTable.GetString40());
                                                 if (optionsModeNode != null)
                                                 {
                                                     optionsModeCheckBox.Checked = bool.Parse(optionsModeNode.InnerText);
                                                     transitionModeCheckBox.Checked = !optionsModeCheckBox.Checked;
                                                 }
-                                                XmlNode showNode = sendNode.SelectSingleNode(StringTable.GetString41());
-                                                if (showNode != null)
+                                                XmlNode headNode = detectionNode.SelectSingleNode(StringTable.GetString41());
+                                                if (headNode != null)
                                                 {
-                                                    showCheckBox.Checked = bool.Parse(showNode.InnerText);
+                                                    headCheckBox.Checked = bool.Parse(headNode.InnerText);
                                                 }
-                                                XmlNode maskNode = sendNode.SelectSingleNode(StringTable.GetString42());
-                                                if (maskNode != null)
+                                                XmlNode bodyNode = detectionNode.SelectSingleNode(StringTable.GetString42());
+                                                if (bodyNode != null)
                                                 {
-                                                    maskCheckBox.Checked = bool.Parse(maskNode.InnerText);
+                                                    bodyCheckBox.Checked = bool.Parse(bodyNode.InnerText);
                                                 }
-                                                XmlNode unmaskNode = sendNode.SelectSingleNode(StringTable.GetString43());
-                                                if (unmaskNode != null)
+                                                XmlNode numberPlateNode = detectionNode.SelectSingleNode(StringTable.GetString43());
+                                                if (numberPlateNode != null)
                                                 {
-                                                    alwaysUnmaskCheckBox.Checked = bool.Parse(unmaskNode.InnerText);
+                                                    numberPlateCheckBox.Checked = bool.Parse(numberPlateNode.InnerText);
                                                 }
-                                                XmlNode outsideNode = sendNode.SelectSingleNode(StringTable.GetString44());
-                                                if (outsideNode != null)
+                                                XmlNode thresholdNode = detectionNode.SelectSingleNode(StringTable.GetString44());
+                                                if (thresholdNode != null)
                                                 {
-                                                    outsideTransitionTrackBar.Value = int.Parse(outsideNode.InnerText);
+                                                    thresholdTrackBar.Value = int.Parse(thresholdNode.InnerText);
                                                 }
-                                                XmlNode insideNode = sendNode.SelectSingleNode(StringTable.GetString45());
-                                                if (insideNode != null)
+                                                XmlNode blurNode = detectionNode.SelectSingleNode(StringTable.GetString45());
+                                                if (blurNode != null)
                                                 {
-                                                    insideTransitionTrackBar.Value = int.Parse(insideNode.InnerText);
+                                                    blurTrackBar.Value = int.Parse(blurNode.InnerText);
                                                 }
                                             }
                                         }
@@ -275,8 +275,8 @@ namespace App.Licensing
                 {
                     transitionModeCheckBox.Checked = false;
                 }
-                // Without a per-camera override the option groups are shown but stay disabled.
-                if (!overrideToggle.Checked)
+                // With redaction off for the camera the option groups are shown but stay disabled.
+                if (!redactionToggle.Checked)
                 {
                     optionsGroup.Enabled = false;
                     transitionGroup.Enabled = false;
@@ -284,9 +284,9 @@ namespace App.Licensing
             }
             else
             {
-                // Folder and server nodes have no single stored state, so the override is shown as
-                // indeterminate.
-                overrideToggle.CheckState = CheckState.Indeterminate;
+                // Folder and server nodes have no single stored state, so the redaction toggle
+                // is shown as indeterminate.
+                redactionToggle.CheckState = CheckState.Indeterminate;
                 optionsModeCheckBox.Checked = true;
                 transitionModeCheckBox.Checked = false;
             }
@@ -333,11 +333,11 @@ namespace App.Licensing
 
         private void ResetUserSettings()
         {
-            contourOnlyToggle.Checked = false;
-            maskTransitionNumeric.Value = decimal.Zero;
-            sendKillToggle.Checked = false;
-            foregroundToggle.Checked = false;
-            contourOnlyToggle.Enabled = true;
+            switchingAllowedToggle.Checked = false;
+            playbackDaysNumeric.Value = decimal.Zero;
+            playbackExportToggle.Checked = false;
+            solidColorToggle.Checked = false;
+            switchingAllowedToggle.Enabled = true;
         }
 
         /// <summary>
@@ -369,31 +369,31 @@ namespace App.Licensing
                                     XmlNode settingsNode = userSettings.SelectSingleNode(StringTable.GetString47());
                                     if (settingsNode != null)
                                     {
-                                        XmlNode contourNode = settingsNode.SelectSingleNode(StringTable.GetString49());
-                                        if (contourNode != null)
+                                        XmlNode switchingAllowedNode = settingsNode.SelectSingleNode(StringTable.GetString49());
+                                        if (switchingAllowedNode != null)
                                         {
-                                            contourOnlyToggle.Checked = bool.Parse(contourNode.InnerText);
+                                            switchingAllowedToggle.Checked = bool.Parse(switchingAllowedNode.InnerText);
                                         }
-                                        XmlNode transitionNode = settingsNode.SelectSingleNode(StringTable.GetString48());
+                                        XmlNode playbackDaysNode = settingsNode.SelectSingleNode(StringTable.GetString48());
                                         try
                                         {
-                                            if (transitionNode != null)
+                                            if (playbackDaysNode != null)
                                             {
-                                                maskTransitionNumeric.Value = int.Parse(transitionNode.InnerText);
+                                                playbackDaysNumeric.Value = int.Parse(playbackDaysNode.InnerText);
                                             }
                                         }
                                         catch
                                         {
                                         }
-                                        XmlNode foregroundNode = settingsNode.SelectSingleNode(StringTable.GetString50());
-                                        if (foregroundNode != null)
+                                        XmlNode solidColorNode = settingsNode.SelectSingleNode(StringTable.GetString50());
+                                        if (solidColorNode != null)
                                         {
-                                            foregroundToggle.Checked = bool.Parse(foregroundNode.InnerText);
+                                            solidColorToggle.Checked = bool.Parse(solidColorNode.InnerText);
                                         }
-                                        XmlNode sendKillNode = settingsNode.SelectSingleNode(StringTable.GetString51());
-                                        if (sendKillNode != null)
+                                        XmlNode playbackExportNode = settingsNode.SelectSingleNode(StringTable.GetString51());
+                                        if (playbackExportNode != null)
                                         {
-                                            sendKillToggle.Checked = bool.Parse(sendKillNode.InnerText);
+                                            playbackExportToggle.Checked = bool.Parse(playbackExportNode.InnerText);
                                         }
                                     }
                                 }
@@ -409,13 +409,13 @@ namespace App.Licensing
                 }
             }
 
-            // Users in the role matched at PopulateUserList have contour-only forced on and
+            // Users in the role matched at PopulateUserList have switching forced on and
             // locked, overriding whatever was loaded. The map is keyed by the name shown there.
             string accountName = user.IdentityType == StringTable.GetString71() ? user.Domain + StringTable.GetString72() + user.AccountName : user.AccountName;
             if (administrators.ContainsKey(accountName) && administrators[accountName])
             {
-                contourOnlyToggle.Checked = true;
-                contourOnlyToggle.Enabled = false;
+                switchingAllowedToggle.Checked = true;
+                switchingAllowedToggle.Enabled = false;
             }
         }
 
@@ -493,15 +493,15 @@ namespace App.Licensing
         }
 
         /// <summary>
-        /// Restores camera-panel defaults: override off, options mode on, and all options checked
-        /// but disabled until override is turned on. The preview image is also cleared. CheckState
+        /// Restores camera-panel defaults: redaction off, options mode on, and all options checked
+        /// but disabled until redaction is turned on. The preview image is also cleared. CheckState
         /// is set before Checked so the toggle leaves the indeterminate state.
         /// </summary>
         private void ResetCameraSettings(bool enabled)
         {
             cameraSettingsGroup.Enabled = enabled;
-            overrideToggle.CheckState = CheckState.Unchecked;
-            overrideToggle.Checked = false;
+            redactionToggle.CheckState = CheckState.Unchecked;
+            redactionToggle.Checked = false;
             SetOptionDefaults(true);
             optionsGroup.Enabled = false;
             transitionGroup.Enabled = false;
@@ -524,9 +524,9 @@ namespace App.Licensing
             optionsGroup.Visible = value;
             optionsModeCheckBox.Enabled = value;
             optionsModeCheckBox.Checked = value;
-            maskCheckBox.Checked = value;
-            showCheckBox.Checked = value;
-            alwaysUnmaskCheckBox.Checked = value;
+            bodyCheckBox.Checked = value;
+            headCheckBox.Checked = value;
+            numberPlateCheckBox.Checked = value;
         }
 
         /// <summary>
@@ -662,18 +662,18 @@ namespace App.Licensing
                 {
                     enabledNode = document.CreateElement(StringTable.GetString37());
                 }
-                enabledNode.InnerText = overrideToggle.Checked.ToString();
+                enabledNode.InnerText = redactionToggle.Checked.ToString();
                 userSettings.AppendChild(enabledNode);
 
-                // The send-settings block is always rebuilt from the current controls, so the old
+                // The detection-settings block is always rebuilt from the current controls, so the old
                 // one is removed first to keep a single copy.
-                XmlNode oldSendNode = userSettings.SelectSingleNode(StringTable.GetString38());
-                if (oldSendNode != null)
+                XmlNode oldDetectionNode = userSettings.SelectSingleNode(StringTable.GetString38());
+                if (oldDetectionNode != null)
                 {
-                    userSettings.RemoveChild(oldSendNode);
+                    userSettings.RemoveChild(oldDetectionNode);
                 }
-                XmlElement sendElement = CreateSendSettingsElement(ref document);
-                userSettings.AppendChild(sendElement);
+                XmlElement detectionElement = CreateDetectionSettingsElement(ref document);
+                userSettings.AppendChild(detectionElement);
 
                 if (includeMasks)
                 {
@@ -720,45 +720,45 @@ namespace App.Licensing
 
         /// <summary>
         /// Writes the current camera controls into a new element. Trackbar values are stored as raw
-        /// integers, within 900–1000 for outside and 5–41 for inside, as set by the designer
+        /// integers, within 900–1000 for the threshold and 5–41 for the blur, as set by the designer
         /// ranges. The element is not attached to the document here.
         /// </summary>
-        private XmlElement CreateSendSettingsElement(ref XmlDocument document)
+        private XmlElement CreateDetectionSettingsElement(ref XmlDocument document)
         {
-            XmlElement sendElement = document.CreateElement(StringTable.GetString38());
+            XmlElement detectionElement = document.CreateElement(StringTable.GetString38());
             XmlElement settingsElement = document.CreateElement(StringTable.GetString79());
 
             XmlElement optionsModeElement = document.CreateElement(StringTable.GetString40());
             optionsModeElement.InnerText = optionsModeCheckBox.Checked.ToString();
             settingsElement.AppendChild(optionsModeElement);
 
-            XmlElement showElement = document.CreateElement(StringTable.GetString41());
-            showElement.InnerText = showCheckBox.Checked.ToString();
-            settingsElement.AppendChild(showElement);
+            XmlElement headElement = document.CreateElement(StringTable.GetString41());
+            headElement.InnerText = headCheckBox.Checked.ToString();
+            settingsElement.AppendChild(headElement);
 
-            XmlElement maskElement = document.CreateElement(StringTable.GetString42());
-            maskElement.InnerText = maskCheckBox.Checked.ToString();
-            settingsElement.AppendChild(maskElement);
+            XmlElement bodyElement = document.CreateElement(StringTable.GetString42());
+            bodyElement.InnerText = bodyCheckBox.Checked.ToString();
+            settingsElement.AppendChild(bodyElement);
 
-            XmlElement unmaskElement = document.CreateElement(StringTable.GetString43());
-            unmaskElement.InnerText = alwaysUnmaskCheckBox.Checked.ToString();
-            settingsElement.AppendChild(unmaskElement);
+            XmlElement numberPlateElement = document.CreateElement(StringTable.GetString43());
+            numberPlateElement.InnerText = numberPlateCheckBox.Checked.ToString();
+            settingsElement.AppendChild(numberPlateElement);
 
-            XmlElement outsideElement = document.CreateElement(StringTable.GetString44());
-            outsideElement.InnerText = outsideTransitionTrackBar.Value.ToString();
-            settingsElement.AppendChild(outsideElement);
+            XmlElement thresholdElement = document.CreateElement(StringTable.GetString44());
+            thresholdElement.InnerText = thresholdTrackBar.Value.ToString();
+            settingsElement.AppendChild(thresholdElement);
 
-            XmlElement insideElement = document.CreateElement(StringTable.GetString45());
-            insideElement.InnerText = insideTransitionTrackBar.Value.ToString();
-            settingsElement.AppendChild(insideElement);
+            XmlElement blurElement = document.CreateElement(StringTable.GetString45());
+            blurElement.InnerText = blurTrackBar.Value.ToString();
+            settingsElement.AppendChild(blurElement);
 
-            sendElement.AppendChild(settingsElement);
-            return sendElement;
+            detectionElement.AppendChild(settingsElement);
+            return detectionElement;
         }
 
-        private void OverrideToggle_CheckedChanged(object sender, EventArgs e)
+        private void RedactionToggle_CheckedChanged(object sender, EventArgs e)
         {
-            bool enabled = overrideToggle.Checked;
+            bool enabled = redactionToggle.Checked;
             optionsModeCheckBox.Enabled = enabled;
             transitionModeCheckBox.Enabled = enabled;
             optionsGroup.Enabled = enabled;
@@ -880,18 +880,18 @@ namespace App.Licensing
                 }
 
                 XmlElement settingsElement = document.CreateElement(StringTable.GetString47());
-                XmlElement transitionElement = document.CreateElement(StringTable.GetString48());
-                transitionElement.InnerText = maskTransitionNumeric.Value.ToString();
-                settingsElement.AppendChild(transitionElement);
-                XmlElement contourElement = document.CreateElement(StringTable.GetString49());
-                contourElement.InnerText = contourOnlyToggle.Checked.ToString();
-                settingsElement.AppendChild(contourElement);
-                XmlElement foregroundElement = document.CreateElement(StringTable.GetString50());
-                foregroundElement.InnerText = foregroundToggle.Checked.ToString();
-                settingsElement.AppendChild(foregroundElement);
-                XmlElement sendKillElement = document.CreateElement(StringTable.GetString51());
-                sendKillElement.InnerText = sendKillToggle.Checked.ToString();
-                settingsElement.AppendChild(sendKillElement);
+                XmlElement playbackDaysElement = document.CreateElement(StringTable.GetString48());
+                playbackDaysElement.InnerText = playbackDaysNumeric.Value.ToString();
+                settingsElement.AppendChild(playbackDaysElement);
+                XmlElement switchingAllowedElement = document.CreateElement(StringTable.GetString49());
+                switchingAllowedElement.InnerText = switchingAllowedToggle.Checked.ToString();
+                settingsElement.AppendChild(switchingAllowedElement);
+                XmlElement solidColorElement = document.CreateElement(StringTable.GetString50());
+                solidColorElement.InnerText = solidColorToggle.Checked.ToString();
+                settingsElement.AppendChild(solidColorElement);
+                XmlElement playbackExportElement = document.CreateElement(StringTable.GetString51());
+                playbackExportElement.InnerText = playbackExportToggle.Checked.ToString();
+                settingsElement.AppendChild(playbackExportElement);
 
                 userSettings.AppendChild(settingsElement);
                 usersNode.AppendChild(userSettings);
