@@ -278,7 +278,7 @@ namespace EvneNor.Tests
                 session = (CloakProcessor)TestHost.Get<ConcurrentDictionary<object, object>>(manager, "sessions")[id];
                 Assert.Equal(21, TestHost.Get<int>(session, "degreeOfBlur"));
                 Assert.False(TestHost.Get<bool>(session, "hasAI"));
-                Assert.Equal(0.1, TestHost.Get<double>(session, "learaningRate"), 6);
+                Assert.Equal(0.1, TestHost.Get<double>(session, "learningRate"), 6);
             }
             finally
             {

@@ -27,17 +27,17 @@ namespace App.Licensing
         byte previousSec;
         private BitmapLiveSource _bitmapLiveSource;
         int degreeOfBlur;
-        double learaningRate;
-        object _MessageReceiverLVSources;
-        object _MessageReceiverVSource;
+        double learningRate;
+        object _MessageReceiverPlaybackTime;
+        object _MessageReceiverPlaybackCommand;
         object _MessageReceiverModeChanged;
         Thread subThread;
         DateTime oldPlaybackTime;
         private BitmapVideoSource _bitmapVideoSource;
-        bool confReload;
-        bool shapeInit;
-        private PTZRectangleCommandData PZTRectangle;
-        bool needTZPReset;
+        bool regionMasksBuilt;
+        bool resetBackground;
+        private PTZRectangleCommandData PTZRectangle;
+        bool needPTZReset;
         List<MaskingPoints> _Points;
         Mat maskingEX;
         Mat maskingIN;
@@ -45,9 +45,9 @@ namespace App.Licensing
 
         private String ViewId { get; set; }
 
-        int resetTick;
-        int resetTickBackup;
-        int lastSize;
+        int currentSecond;
+        int framesLastSecond;
+        int framesThisSecond;
         int selectedResolution;
 
         FQID _fqidPlayback;
@@ -55,13 +55,13 @@ namespace App.Licensing
         DetectionFlags detectionClass = new DetectionFlags(true, true, true);
         Mat averageAry;
         bool hasAI = true;
-        bool xBlur;
+        bool overlayShown;
         bool isDev;
 
         ConcurrentQueue<FrameData> _mainFrameQueue;
         Queue<FrameData> _nmsQueueUpdate;
 
-        UserPermissions _configuration;
+        UserPermissions _permissions;
 
         public void SetStopRequested(bool value)
         {
@@ -79,9 +79,9 @@ namespace App.Licensing
         public CloakProcessor(RedactionSettings settings, Item firstItem, string viewId, UserPermissions permissions, bool _isDev)
         {
             previousSec = 0;
-            resetTick = 0;
-            lastSize = 0;
-            resetTickBackup = 0;
+            currentSecond = 0;
+            framesThisSecond = 0;
+            framesLastSecond = 0;
 
             ViewId = viewId;
 
@@ -93,19 +93,19 @@ namespace App.Licensing
             hasAI = settings.IsAIEnable;
             degreeOfBlur = settings.DegreeOfBlur;
 
-            _configuration = permissions;
+            _permissions = permissions;
 
-            xBlur = true;
+            overlayShown = true;
 
-            confReload = false;
-            needTZPReset = true;
-            shapeInit = true;
+            regionMasksBuilt = false;
+            needPTZReset = true;
+            resetBackground = true;
             SetStopRequested(false);
 
             // Threshold is read in thousandths: a threshold of 50 gives a learning rate of 1 -
             // 0.05 = 0.95, so a larger threshold lets the background adapt more slowly in
             // AccumulateWeighted.
-            learaningRate = 1 - (settings.Threshold / 1000d);
+            learningRate = 1 - (settings.Threshold / 1000d);
 
             // Exclude mask starts at all ones so nothing is kept out until keep regions are drawn;
             // the include mask starts at zero so nothing is forced to blur until blur regions are
@@ -121,7 +121,7 @@ namespace App.Licensing
 
             RendererRun = true;
 
-            PZTRectangle = default;
+            PTZRectangle = default;
 
             _bitmapLiveSource = new BitmapLiveSource(firstItem, BitmapFormat.BGR24)
             {
@@ -162,16 +162,16 @@ namespace App.Licensing
             }
 
             // register message receivers for playback time, playback commands and mode changes
-            _MessageReceiverLVSources = EnvironmentManager.Instance.RegisterReceiver(
-                new MessageReceiver(_MessageReceiverVSource_Received2),
+            _MessageReceiverPlaybackTime = EnvironmentManager.Instance.RegisterReceiver(
+                new MessageReceiver(_MessageReceiverPlaybackTime_Received),
                 new VideoOS.Platform.Messaging.PlaybackControllerFilter(StringTable.GetString1(), _fqidPlayback));
 
-            _MessageReceiverVSource = EnvironmentManager.Instance.RegisterReceiver(
-                new MessageReceiver(_MessageReceiverVSource_Received),
+            _MessageReceiverPlaybackCommand = EnvironmentManager.Instance.RegisterReceiver(
+                new MessageReceiver(_MessageReceiverPlaybackCommand_Received),
                 new VideoOS.Platform.Messaging.PlaybackControllerFilter(StringTable.GetString2(), _fqidPlayback));
 
             _MessageReceiverModeChanged = EnvironmentManager.Instance.RegisterReceiver(
-                new MessageReceiver(_bitmapLiveSource_LiveContentEventLive),
+                new MessageReceiver(_MessageReceiverModeChanged_Received),
                 new VideoOS.Platform.Messaging.MessageIdFilter(VideoOS.Platform.Messaging.MessageId.System.ModeChangedIndication));
 
             // The worker thread runs until stop is requested; it handles playback frames and
@@ -186,20 +186,20 @@ namespace App.Licensing
         /// The message payload is a Mode; any mode change resets rendering, the zoom rectangle and
         /// the overlay.
         /// </summary>
-        private object _bitmapLiveSource_LiveContentEventLive(Message arg1, FQID arg2, FQID arg3)
+        private object _MessageReceiverModeChanged_Received(Message arg1, FQID arg2, FQID arg3)
         {
-            setIdleMode((Mode)arg1.Data);
+            ApplyMode((Mode)arg1.Data);
 
             return null;
         }
 
-        private void setIdleMode(Mode _mode)
+        private void ApplyMode(Mode _mode)
         {
             if (_mode == Mode.ClientLive)
             {
                 // Re-entering live mode forces the motion background to be relearned from the next
                 // frame.
-                shapeInit = true;
+                resetBackground = true;
                 _bitmapLiveSource.LiveModeStart = true;
             }
             else
@@ -207,16 +207,15 @@ namespace App.Licensing
                 _bitmapLiveSource.LiveModeStart = false;
             }
             RendererRun = true;
-            PZTRectangle = default;
+            PTZRectangle = default;
             ClearOverlays();
         }
 
-        private object _MessageReceiverVSource_Received2(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
+        private object _MessageReceiverPlaybackTime_Received(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
         {
             // Stores the requested playback time; the worker thread consumes it and resets it to
             // MinValue once handled.
-            DateTime _timeStampNew = (DateTime)message.Data;
-            oldPlaybackTime = _timeStampNew;
+            oldPlaybackTime = (DateTime)message.Data;
             return null;
         }
 
@@ -259,8 +258,8 @@ namespace App.Licensing
                                 if (_bitmapLiveSource == null || (_bitmapLiveSource != null && _bitmapLiveSource.LiveModeStart == false))
                                 {
                                     DateTime _playbackTime = oldPlaybackTime;
-                                    DateTime c2 = _playbackTime.ToLocalTime();
-                                    DateTime c = DateTime.Now.ToLocalTime();
+                                    DateTime playbackLocal = _playbackTime.ToLocalTime();
+                                    DateTime nowLocal = DateTime.Now.ToLocalTime();
                                     // Clearing the request before fetching means a time arriving
                                     // during the fetch is served on the next pass rather than
                                     // lost.
@@ -273,20 +272,20 @@ namespace App.Licensing
                                     // many days back are shown without an overlay. With 2 days,
                                     // yesterday's footage (difference 1) is clear and footage from
                                     // two days ago (difference 2) is cloaked.
-                                    if (_configuration.NumberOfPlaybackDays > 0)
+                                    if (_permissions.NumberOfPlaybackDays > 0)
                                     {
-                                        if ((c.Date - c2.Date).TotalDays < _configuration.NumberOfPlaybackDays)
+                                        if ((nowLocal.Date - playbackLocal.Date).TotalDays < _permissions.NumberOfPlaybackDays)
                                         {
-                                            // xBlur is true while an overlay may be showing; it is
-                                            // cleared once here so the overlay is removed only on
-                                            // the first uncloaked frame.
-                                            if (!xBlur)
+                                            // overlayShown is true while an overlay may be showing;
+                                            // it is cleared once here so the overlay is removed only
+                                            // on the first uncloaked frame.
+                                            if (!overlayShown)
                                             {
                                                 continue;
                                             }
                                             else
                                             {
-                                                xBlur = false;
+                                                overlayShown = false;
                                                 ClearOverlays();
                                                 Thread.Sleep(10);
                                                 continue;
@@ -296,11 +295,11 @@ namespace App.Licensing
 
                                     try
                                     {
-                                        BitmapData bitmapData = (BitmapData)_bitmapVideoSource.GetAtOrBefore(c2);
+                                        BitmapData bitmapData = (BitmapData)_bitmapVideoSource.GetAtOrBefore(playbackLocal);
 
                                         if (bitmapData != null)
                                         {
-                                            IMPPDelegate2(ref bitmapData);
+                                            ProcessBitmapData(ref bitmapData);
                                             bitmapData.Dispose();
                                         }
                                     }
@@ -333,28 +332,28 @@ namespace App.Licensing
                                     {
                                         // The detector returns text; one sentinel value from
                                         // StringTable means no objects were found.
-                                        string _last = Marshal.PtrToStringAnsi(ObjectDetector.CSEvlelorObjectDetection_TrackCamera(_newFrame.Output.Data, _newFrame.TargetSize, _newFrame.SourceSize, detectionClass.IsHead, detectionClass.IsBody, detectionClass.IsNumberPlate));
+                                        string detectionText = Marshal.PtrToStringAnsi(ObjectDetector.CSEvlelorObjectDetection_TrackCamera(_newFrame.Output.Data, _newFrame.TargetSize, _newFrame.SourceSize, detectionClass.IsHead, detectionClass.IsBody, detectionClass.IsNumberPlate));
 
-                                        if (_last != StringTable.GetString4())
+                                        if (detectionText != StringTable.GetString4())
                                         {
 
-                                            List<List<double>> _lastArray = new List<List<double>>();
+                                            List<List<double>> boxes = new List<List<double>>();
 
-                                            string[] aiListObj = _last.Split(';');
-                                            foreach (string obj in aiListObj)
+                                            string[] entries = detectionText.Split(';');
+                                            foreach (string entry in entries)
                                             {
                                                 // Entries of 7 characters or fewer are skipped; each
                                                 // kept entry is a comma-separated list of numbers
                                                 // read as x, y, width, height and class in the
                                                 // detector's input coordinates.
-                                                if (obj.Length > 7)
+                                                if (entry.Length > 7)
                                                 {
-                                                    _lastArray.Add(obj.Split(',').Select(Double.Parse).ToList());
+                                                    boxes.Add(entry.Split(',').Select(Double.Parse).ToList());
                                                 }
 
                                             }
-                                            lastAIobj = _lastArray;
-                                            updateRectMask(ref _newFrame, _lastArray);
+                                            lastAIobj = boxes;
+                                            updateRectMask(ref _newFrame, boxes);
                                         }
                                         else
                                         {
@@ -370,16 +369,16 @@ namespace App.Licensing
                                             // Counts the frames rendered during the current
                                             // wall-clock second and draws the previous second's
                                             // count on the frame.
-                                            lastSize++;
-                                            if (DateTime.Now.Second != resetTick)
+                                            framesThisSecond++;
+                                            if (DateTime.Now.Second != currentSecond)
                                             {
-                                                resetTick = DateTime.Now.Second;
+                                                currentSecond = DateTime.Now.Second;
 
-                                                resetTickBackup = lastSize;
-                                                lastSize = 0;
+                                                framesLastSecond = framesThisSecond;
+                                                framesThisSecond = 0;
                                             }
 
-                                            Cv2.PutText(_newFrame.Source, StringTable.GetString5() + resetTickBackup.ToString(), new OpenCvSharp.Point(10, 100), HersheyFonts.HersheySimplex, 1d, new Scalar(255, 255, 255), 2, LineTypes.Link8, false);
+                                            Cv2.PutText(_newFrame.Source, StringTable.GetString5() + framesLastSecond.ToString(), new OpenCvSharp.Point(10, 100), HersheyFonts.HersheySimplex, 1d, new Scalar(255, 255, 255), 2, LineTypes.Link8, false);
                                         }
 
 
@@ -387,7 +386,7 @@ namespace App.Licensing
                                         {
                                             using (Bitmap bitmap = BitmapConverter.ToBitmap(_newFrame.Source))
                                             {
-                                                CrateCustomRenderer2(bitmap, false);
+                                                ShowOverlay(bitmap, false);
                                             }
                                         }
                                     }
@@ -425,15 +424,15 @@ namespace App.Licensing
 
 
         /// <summary>
-        /// Setting confReload to false makes the next ApplyRegionMasks call rebuild the region
-        /// masks from the new polygons.
+        /// Setting regionMasksBuilt to false makes the next ApplyRegionMasks call rebuild the
+        /// region masks from the new polygons.
         /// </summary>
         public void ApplySettings(RedactionSettings _settings)
         {
-            learaningRate = 1 - (_settings.Threshold / 1000d);
+            learningRate = 1 - (_settings.Threshold / 1000d);
             _Points = _settings.MaskListRegions;
             degreeOfBlur = _settings.DegreeOfBlur;
-            confReload = false;
+            regionMasksBuilt = false;
             detectionClass = _settings.Detections;
             hasAI = _settings.IsAIEnable;
         }
@@ -490,10 +489,10 @@ namespace App.Licensing
 
 
 
-                if (needTZPReset)
+                if (needPTZReset)
                 {
-                    needTZPReset = false;
-                    PZTRectangle = default;
+                    needPTZReset = false;
+                    PTZRectangle = default;
                 }
 
 
@@ -528,10 +527,6 @@ namespace App.Licensing
 
                         args.LiveContent.Dispose();
                     }
-                    else
-                    {
-                        var _ = args.Exception;
-                    }
                 }
             }
             catch (Exception ex)
@@ -542,7 +537,7 @@ namespace App.Licensing
             RendererRun = true;
         }
 
-        private object _MessageReceiverVSource_Received(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
+        private object _MessageReceiverPlaybackCommand_Received(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender)
         {
             PlaybackCommandData playbackData = message.Data as PlaybackCommandData;
             if (playbackData != null && _bitmapVideoSource != null)
@@ -578,22 +573,20 @@ namespace App.Licensing
 
                     if (sample != null)
                     {
-                        DateTime _playbackTime = sample.DateTime;
+                        DateTime playbackLocal = sample.DateTime.ToLocalTime();
+                        DateTime nowLocal = DateTime.Now.ToLocalTime();
 
-                        DateTime c2 = _playbackTime.ToLocalTime();
-                        DateTime c = DateTime.Now.ToLocalTime();
-
-                        if ((c.Date - c2.Date).TotalDays < _configuration.NumberOfPlaybackDays)
+                        if ((nowLocal.Date - playbackLocal.Date).TotalDays < _permissions.NumberOfPlaybackDays)
                         {
-                            if (xBlur)
+                            if (overlayShown)
                             {
-                                xBlur = false;
+                                overlayShown = false;
                                 ClearOverlays();
                             }
                         }
                         else
                         {
-                            IMPPDelegate2(ref sample);
+                            ProcessBitmapData(ref sample);
                         }
 
                         sample.Dispose();
@@ -625,7 +618,7 @@ namespace App.Licensing
                     int newWidth = originalWidth;
                     int newHeight = originalHeight;
 
-                    Mat mat4 = new Mat();
+                    Mat resized = new Mat();
 
                     // If width is wider than our target size, scale down
                     if (originalWidth > SMALL_INPUT_SIZE)
@@ -634,11 +627,11 @@ namespace App.Licensing
                         // Calculate the new height to maintain the aspect ratio
                         newHeight = (int)(SMALL_INPUT_SIZE / originalAspectRatio);
 
-                        Cv2.Resize(cvFrame, mat4, new OpenCvSharp.Size(newWidth, newHeight), 0, 0, InterpolationFlags.Linear);
+                        Cv2.Resize(cvFrame, resized, new OpenCvSharp.Size(newWidth, newHeight), 0, 0, InterpolationFlags.Linear);
                     }
                     else
                     {
-                        mat4 = cvFrame;
+                        resized = cvFrame;
                     }
 
                     int sizeMax = Math.Max(newWidth, newHeight);
@@ -652,7 +645,7 @@ namespace App.Licensing
                     if (sizeMax > 1.2 * newWidth || sizeMax > 1.2 * newHeight)
                     {
                         // Copy the resized image into the top-left corner of the square
-                        mat4.CopyTo(new Mat(square, new Rect(0, 0, newWidth, newHeight)));
+                        resized.CopyTo(new Mat(square, new Rect(0, 0, newWidth, newHeight)));
                     }
                     else
                     {
@@ -661,7 +654,7 @@ namespace App.Licensing
 
                     if (hasAI)
                     {
-                        shapeInit = true;
+                        resetBackground = true;
 
                         // queue overflow prevention
                         FrameData _new;
@@ -672,7 +665,7 @@ namespace App.Licensing
                         }
 
                         // AI - Yolo 416 blob for object detection
-                        _mainFrameQueue.Enqueue(new FrameData(ViewId, cvFrame.Clone(), CvDnn.BlobFromImage(square, 0.00392156862745098, new OpenCvSharp.Size(416, 416), new Scalar(0, 0, 0), true, false), mat4.Width, mat4.Height, square.Width, square.Height, null));
+                        _mainFrameQueue.Enqueue(new FrameData(ViewId, cvFrame.Clone(), CvDnn.BlobFromImage(square, 0.00392156862745098, new OpenCvSharp.Size(416, 416), new Scalar(0, 0, 0), true, false), resized.Width, resized.Height, square.Width, square.Height, null));
                     }
                     else
                     {
@@ -695,13 +688,13 @@ namespace App.Licensing
                             {
                                 if (manipulated.Width > 0)
                                 {
-                                    CrateCustomRenderer2(manipulated, false);
+                                    ShowOverlay(manipulated, false);
                                 }
                             }
                         }
                     }
 
-                    mat4.Release();
+                    resized.Release();
                     square.Release();
 
                     cvFrame.Dispose();
@@ -714,26 +707,26 @@ namespace App.Licensing
         }
 
 
-        private void updateRectMask(ref FrameData _newFrame, List<List<double>> _ripper)
+        private void updateRectMask(ref FrameData _newFrame, List<List<double>> detections)
         {
 
             // Boxes arrive in the detector's frame coordinates; these ratios scale them to the
             // full-resolution source stored in FrameData.
-            float ratio1 = (float)_newFrame.Source.Cols / (float)_newFrame.Width;
-            float ratio2 = (float)_newFrame.Source.Rows / (float)_newFrame.Height;
+            float scaleX = (float)_newFrame.Source.Cols / _newFrame.Width;
+            float scaleY = (float)_newFrame.Source.Rows / _newFrame.Height;
 
             Mat newMask = new Mat(_newFrame.Source.Rows, _newFrame.Source.Cols, MatType.CV_8UC1, new Scalar(0, 0, 0)); // mask, black first
 
-            foreach (var newRegion in _ripper)
+            foreach (var newRegion in detections)
             {
-                var r = new OpenCvSharp.Rect((int)(newRegion[0] * ratio1), (int)(newRegion[1] * ratio2), (int)(newRegion[2] * ratio1), (int)(newRegion[3] * ratio2));
+                var r = new OpenCvSharp.Rect((int)(newRegion[0] * scaleX), (int)(newRegion[1] * scaleY), (int)(newRegion[2] * scaleX), (int)(newRegion[3] * scaleY));
 
                 if ((int)newRegion[4] == 1)
                 {
                     // head: mask a circle around the box
-                    double r1 = (Math.Max(r.Width, r.Height) * 1.5) / 2;
+                    double radius = (Math.Max(r.Width, r.Height) * 1.5) / 2;
 
-                    newMask.Circle(((r.X + (r.X + r.Width)) / 2), ((r.Y + (r.Y + r.Height)) / 2), (int)r1, new Scalar(255, 255, 255), -1, LineTypes.Link8, 0);
+                    newMask.Circle(((r.X + (r.X + r.Width)) / 2), ((r.Y + (r.Y + r.Height)) / 2), (int)radius, new Scalar(255, 255, 255), -1, LineTypes.Link8, 0);
                 }
                 else
                 {
@@ -746,7 +739,7 @@ namespace App.Licensing
 
             ApplyRegionMasks(ref newMask, _newFrame.Source.Size());
 
-            if (!_configuration.IsSolidColor)
+            if (!_permissions.IsSolidColor)
             {
                 // pixelate: scale down to 50x50 and back up
                 Cv2.Resize(_newFrame.Source, simple, new OpenCvSharp.Size(50, 50), 0, 0, InterpolationFlags.Nearest);
@@ -764,7 +757,7 @@ namespace App.Licensing
         }
 
         // Converts BitmapData (video source) into a Mat and processes it
-        private void IMPPDelegate2(ref BitmapData _bitmapData)
+        private void ProcessBitmapData(ref BitmapData _bitmapData)
         {
             int imageWidth = _bitmapData.GetPlaneWidth(0);
             int imageHeight = _bitmapData.GetPlaneHeight(0);
@@ -791,17 +784,17 @@ namespace App.Licensing
                     {
                         if (!IsStopRequested())
                         {
-                            if (PZTRectangle.Left != view.DigitalZoomRectangle.Left || PZTRectangle.Right != view.DigitalZoomRectangle.Right || PZTRectangle.Top != view.DigitalZoomRectangle.Top || PZTRectangle.Bottom != view.DigitalZoomRectangle.Bottom || PZTRectangle.RefWidth != view.DigitalZoomRectangle.RefWidth || PZTRectangle.RefHeight != view.DigitalZoomRectangle.RefHeight)
+                            if (PTZRectangle.Left != view.DigitalZoomRectangle.Left || PTZRectangle.Right != view.DigitalZoomRectangle.Right || PTZRectangle.Top != view.DigitalZoomRectangle.Top || PTZRectangle.Bottom != view.DigitalZoomRectangle.Bottom || PTZRectangle.RefWidth != view.DigitalZoomRectangle.RefWidth || PTZRectangle.RefHeight != view.DigitalZoomRectangle.RefHeight)
                             {
 
-                                PZTRectangle = view.DigitalZoomRectangle;
+                                PTZRectangle = view.DigitalZoomRectangle;
 
                                 // The crop is given as fractions of the reference size, for
                                 // example Left 160 with RefWidth 640 gives 0.25.
-                                double left = PZTRectangle.Left / PZTRectangle.RefWidth;
-                                double top = PZTRectangle.Top / PZTRectangle.RefHeight;
-                                double width = (PZTRectangle.Right - PZTRectangle.Left) / PZTRectangle.RefWidth;
-                                double height = (PZTRectangle.Bottom - PZTRectangle.Top) / PZTRectangle.RefHeight;
+                                double left = PTZRectangle.Left / PTZRectangle.RefWidth;
+                                double top = PTZRectangle.Top / PTZRectangle.RefHeight;
+                                double width = (PTZRectangle.Right - PTZRectangle.Left) / PTZRectangle.RefWidth;
+                                double height = (PTZRectangle.Bottom - PTZRectangle.Top) / PTZRectangle.RefHeight;
                                 if (_bitmapLiveSource.LiveModeStart == true)
                                 {
                                     _bitmapLiveSource.SetCropRectangle(left, top, width, height);
@@ -854,7 +847,7 @@ namespace App.Licensing
             return newImage;
         }
 
-        private void CrateCustomRenderer2(Bitmap manipulated, bool forceReset)
+        private void ShowOverlay(Bitmap manipulated, bool forceReset)
         {
             // Pass the invocation to main thread to do the UI update
             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -867,7 +860,7 @@ namespace App.Licensing
                         {
                             // Showing an overlay marks the view as cloaked, so the next uncloaked
                             // playback frame clears it.
-                            xBlur = true;
+                            overlayShown = true;
                             forceReset = false;
                             if (manipulated != null)
                             {
@@ -890,7 +883,7 @@ namespace App.Licensing
         private void ApplyRegionMasks(ref Mat mask, OpenCvSharp.Size size)
         {
             // Resizing keeps the current masks usable at a new size; they are rebuilt below only
-            // when confReload is false.
+            // when regionMasksBuilt is false.
             if (maskingIN.Size() != size)
             {
                 Cv2.Resize(maskingIN, maskingIN, size, 0, 0, InterpolationFlags.Linear);
@@ -901,9 +894,9 @@ namespace App.Licensing
                 Cv2.Resize(maskingEX, maskingEX, size, 0, 0, InterpolationFlags.Linear);
             }
 
-            if (!confReload)
+            if (!regionMasksBuilt)
             {
-                confReload = true;
+                regionMasksBuilt = true;
                 maskingEX = Mat.Ones(size, MatType.CV_8UC1);
                 maskingIN = Mat.Zeros(size, MatType.CV_8UC1);
 
@@ -959,10 +952,10 @@ namespace App.Licensing
             DateTime now = DateTime.Now;
             // The background is reset to the current frame after a mode or resolution change and
             // during the first second after midnight.
-            if (shapeInit || (now.Second == 0 && now.Hour == 0 && now.Minute == 0))
+            if (resetBackground || (now.Second == 0 && now.Hour == 0 && now.Minute == 0))
             {
                 mat3.CopyTo(averageAry);
-                shapeInit = false;
+                resetBackground = false;
             }
 
             if (averageAry.Size() != mat3.Size())
@@ -974,7 +967,7 @@ namespace App.Licensing
             // speed does not depend on the frame rate.
             if (now.Second != previousSec)
             {
-                Cv2.AccumulateWeighted(mat3, averageAry, learaningRate, null);
+                Cv2.AccumulateWeighted(mat3, averageAry, learningRate, null);
                 previousSec = (Byte)now.Second;
             }
 
@@ -1010,7 +1003,7 @@ namespace App.Licensing
                 Cv2.Resize(mat2, mat2, output.Size(), 0, 0, InterpolationFlags.Linear);
             }
 
-            if (!_configuration.IsSolidColor)
+            if (!_permissions.IsSolidColor)
             {
                 Mat mat5 = Mat.Zeros(mat2.Rows, mat2.Cols, mat2.Type());
                 // OpenCV Gaussian kernel sizes must be odd and positive, so degreeOfBlur has to
@@ -1042,7 +1035,7 @@ namespace App.Licensing
         /// </summary>
         public void UpdateResolution(double width, double height)
         {
-            shapeInit = true;
+            resetBackground = true;
 
             int resolution = 0;
             int newWidth = 320;
@@ -1120,9 +1113,9 @@ namespace App.Licensing
 
                 lock (_nmsQueueUpdate)
                 {
-                    foreach (var emitGo in _nmsQueueUpdate)
+                    foreach (var frame in _nmsQueueUpdate)
                     {
-                        emitGo.Dispose();
+                        frame.Dispose();
                     }
 
                     _nmsQueueUpdate.Clear();
@@ -1135,12 +1128,12 @@ namespace App.Licensing
 
             try
             {
-                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverLVSources);
-                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverVSource);
+                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverPlaybackTime);
+                EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverPlaybackCommand);
                 EnvironmentManager.Instance.UnRegisterReceiver(_MessageReceiverModeChanged);
 
-                _MessageReceiverLVSources = null;
-                _MessageReceiverVSource = null;
+                _MessageReceiverPlaybackTime = null;
+                _MessageReceiverPlaybackCommand = null;
                 _MessageReceiverModeChanged = null;
 
                 _fqidPlayback = null;
