@@ -110,9 +110,9 @@ namespace App.Licensing
             // Exclude mask starts at all ones so nothing is kept out until keep regions are drawn;
             // the include mask starts at zero so nothing is forced to blur until blur regions are
             // drawn. Both are rebuilt at the frame size on the first ApplyRegionMasks call.
-            maskingEX = Mat.Ones(480, 640, MatType.CV_8UC1);
-            maskingIN = Mat.Zeros(480, 640, MatType.CV_8UC1);
-            averageAry = Mat.Zeros(480, 640, MatType.CV_32FC1);
+            maskingEX = Mat.Ones(MaskingConfig.SmallHeight, MaskingConfig.SmallWidth, MatType.CV_8UC1);
+            maskingIN = Mat.Zeros(MaskingConfig.SmallHeight, MaskingConfig.SmallWidth, MatType.CV_8UC1);
+            averageAry = Mat.Zeros(MaskingConfig.SmallHeight, MaskingConfig.SmallWidth, MatType.CV_32FC1);
 
             _mainFrameQueue = new ConcurrentQueue<FrameData>();
             _nmsQueueUpdate = new Queue<FrameData>();
@@ -126,8 +126,8 @@ namespace App.Licensing
             _bitmapLiveSource = new BitmapLiveSource(firstItem, BitmapFormat.BGR24)
             {
                 FPS = 15,
-                Width = 640,
-                Height = 480,
+                Width = MaskingConfig.SmallWidth,
+                Height = MaskingConfig.SmallHeight,
             };
             _bitmapLiveSource.SetKeepAspectRatio(true, false);
             _bitmapLiveSource.LiveContentEvent += _bitmapLiveSource_LiveContentEvent;
@@ -138,8 +138,8 @@ namespace App.Licensing
 
             _bitmapVideoSource = new BitmapVideoSource(firstItem)
             {
-                Width = 640,
-                Height = 480
+                Width = MaskingConfig.SmallWidth,
+                Height = MaskingConfig.SmallHeight
             };
 
             _fqidPlayback = null;
@@ -608,8 +608,6 @@ namespace App.Licensing
             {
                 if (!cvFrame.Empty())
                 {
-
-                    int SMALL_INPUT_SIZE = 416;
                     int originalWidth = cvFrame.Width;
                     int originalHeight = cvFrame.Height;
                     // Example: 640x480 gives a ratio of 1.333; the frame is scaled to 416x312.
@@ -621,11 +619,11 @@ namespace App.Licensing
                     Mat resized = new Mat();
 
                     // If width is wider than our target size, scale down
-                    if (originalWidth > SMALL_INPUT_SIZE)
+                    if (originalWidth > MaskingConfig.DnnInputSize)
                     {
-                        newWidth = SMALL_INPUT_SIZE;
+                        newWidth = MaskingConfig.DnnInputSize;
                         // Calculate the new height to maintain the aspect ratio
-                        newHeight = (int)(SMALL_INPUT_SIZE / originalAspectRatio);
+                        newHeight = (int)(MaskingConfig.DnnInputSize / originalAspectRatio);
 
                         Cv2.Resize(cvFrame, resized, new OpenCvSharp.Size(newWidth, newHeight), 0, 0, InterpolationFlags.Linear);
                     }
@@ -665,7 +663,7 @@ namespace App.Licensing
                         }
 
                         // AI - Yolo 416 blob for object detection
-                        _mainFrameQueue.Enqueue(new FrameData(ViewId, cvFrame.Clone(), CvDnn.BlobFromImage(square, 0.00392156862745098, new OpenCvSharp.Size(416, 416), new Scalar(0, 0, 0), true, false), resized.Width, resized.Height, square.Width, square.Height, null));
+                        _mainFrameQueue.Enqueue(new FrameData(ViewId, cvFrame.Clone(), CvDnn.BlobFromImage(square, 0.00392156862745098, new OpenCvSharp.Size(MaskingConfig.DnnInputSize, MaskingConfig.DnnInputSize), new Scalar(0, 0, 0), true, false), resized.Width, resized.Height, square.Width, square.Height, null));
                     }
                     else
                     {
@@ -904,8 +902,8 @@ namespace App.Licensing
                 List<List<OpenCvSharp.Point>> keepRegions = new List<List<OpenCvSharp.Point>>();
 
                 // regions are defined on a 640x480 reference frame
-                double scaleX = size.Width / 640d;
-                double scaleY = size.Height / 480d;
+                double scaleX = size.Width / (double)MaskingConfig.SmallWidth;
+                double scaleY = size.Height / (double)MaskingConfig.SmallHeight;
 
                 for (int i = 0; i < _Points.Count; i++)
                 {
@@ -947,7 +945,7 @@ namespace App.Licensing
 
             // Motion is detected on a fixed 640x480 copy, so the running background always has
             // that size and does not depend on the stream resolution.
-            Cv2.Resize(output, mask, new OpenCvSharp.Size(640, 480), 0, 0, InterpolationFlags.Linear);
+            Cv2.Resize(output, mask, new OpenCvSharp.Size(MaskingConfig.SmallWidth, MaskingConfig.SmallHeight), 0, 0, InterpolationFlags.Linear);
             mask.ConvertTo(mat3, MatType.CV_32FC3);
             DateTime now = DateTime.Now;
             // The background is reset to the current frame after a mode or resolution change and
@@ -1038,32 +1036,32 @@ namespace App.Licensing
             resetBackground = true;
 
             int resolution = 0;
-            int newWidth = 320;
-            int newHeight = 240;
+            int newWidth = MaskingConfig.QvgaWidth;
+            int newHeight = MaskingConfig.QvgaHeight;
 
-            if (width < 640)
+            if (width < MaskingConfig.VgaWidth)
             {
                 resolution = 0;
-                newWidth = 320;
-                newHeight = 240;
+                newWidth = MaskingConfig.QvgaWidth;
+                newHeight = MaskingConfig.QvgaHeight;
             }
-            else if (width < 1280)
+            else if (width < MaskingConfig.HdWidth)
             {
                 resolution = 1;
-                newWidth = 640;
-                newHeight = 480;
+                newWidth = MaskingConfig.VgaWidth;
+                newHeight = MaskingConfig.VgaHeight;
             }
-            else if (width < 1920)
+            else if (width < MaskingConfig.FullHdWidth)
             {
                 resolution = 2;
-                newWidth = 1280;
-                newHeight = 720;
+                newWidth = MaskingConfig.HdWidth;
+                newHeight = MaskingConfig.HdHeight;
             }
             else
             {
                 resolution = 3;
-                newWidth = 1920;
-                newHeight = 1080;
+                newWidth = MaskingConfig.FullHdWidth;
+                newHeight = MaskingConfig.FullHdHeight;
             }
 
             if (resolution != selectedResolution)

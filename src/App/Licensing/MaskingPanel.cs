@@ -306,12 +306,12 @@ namespace App.Licensing
             List<MaskingPoints> result = new List<MaskingPoints>();
             int width = previewPictureBox.Width;
             int height = previewPictureBox.Height;
-            double scaleX = width / 640d;
-            double scaleY = height / 480d;
+            double scaleX = width / (double)MaskingConfig.SmallWidth;
+            double scaleY = height / (double)MaskingConfig.SmallHeight;
             if (toVideo)
             {
-                scaleX = 640d / width;
-                scaleY = 480d / height;
+                scaleX = (double)MaskingConfig.SmallWidth / width;
+                scaleY = (double)MaskingConfig.SmallHeight / height;
             }
 
             foreach (MaskingPoints mask in source)
@@ -930,8 +930,8 @@ namespace App.Licensing
                 BitmapLiveSource liveSource = new BitmapLiveSource(camera, BitmapFormat.BGR24);
                 snapshotSource = liveSource;
                 liveSource.FPS = 1;
-                liveSource.Width = 640;
-                liveSource.Height = 480;
+                liveSource.Width = MaskingConfig.SmallWidth;
+                liveSource.Height = MaskingConfig.SmallHeight;
                 liveSource.LiveContentEvent += LiveSource_LiveContentEvent;
                 liveSource.Init();
                 liveSource.LiveModeStart = true;

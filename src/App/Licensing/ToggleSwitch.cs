@@ -13,9 +13,6 @@ namespace App.Licensing
         private const float BaseWidth = 60f; // Base width at 96 DPI
         private const float BaseHeight = 30f; // Base height at 96 DPI
         private const float BasePadding = 6f; // Base padding at 96 DPI
-        /// <summary>
-        /// These two ratios match the literals used in OnPaint.
-        /// </summary>
         private const float ThumbDiameterRatio = 0.55f; // Relative to base height
         private const float ThumbBorderRatio = 0.15f; // Relative to base width
 
@@ -79,14 +76,14 @@ namespace App.Licensing
                 }
 
                 // Draw circle for the toggle slider
-                int thumbDiameter = (int)(this.Height * 0.55f);
+                int thumbDiameter = (int)(this.Height * ThumbDiameterRatio);
                 // With height 30 the thumb is 16 pixels wide and offset 7 pixels from the top.
                 int thumbTopOffset = (this.Height - thumbDiameter) / 2;
                 // Checked puts the thumb at the right, inset by 15% of the width; otherwise at the
                 // left with the same inset.
                 int thumbLeftPosition = this.Checked
-                    ? this.Width - thumbDiameter - (int)(this.Width * 0.15f)
-                    : (int)(this.Width * 0.15f);
+                    ? this.Width - thumbDiameter - (int)(this.Width * ThumbBorderRatio)
+                    : (int)(this.Width * ThumbBorderRatio);
 
                 Rectangle thumbRect = new Rectangle(thumbLeftPosition, thumbTopOffset, thumbDiameter, thumbDiameter);
 
