@@ -28,20 +28,20 @@ namespace App.Licensing
         public int SourceSize;
 
         /// <summary>
-        /// Parameter names do not match fields. Height takes metaImageWidth, both size fields take
-        /// metaImageHeight, and imageHeight is unused.
+        /// Both size fields take paddedWidth, the width of the image the blob was made
+        /// from, and paddedHeight is unused.
         /// </summary>
-        public FrameData(string info, Mat mat, Mat mat2, int requestedImageWidth, int metaImageWidth, int metaImageHeight, int imageHeight, Mat mat3)
+        public FrameData(string label, Mat source, Mat input, int width, int height, int paddedWidth, int paddedHeight, Mat output)
         {
-            Label = info;
-            Source = mat;
-            Input = mat2;
+            Label = label;
+            Source = source;
+            Input = input;
             Scores = null;
-            Width = requestedImageWidth;
-            Height = metaImageWidth;
-            Output = mat3;
-            SourceSize = metaImageHeight;
-            TargetSize = metaImageHeight;
+            Width = width;
+            Height = height;
+            Output = output;
+            SourceSize = paddedWidth;
+            TargetSize = paddedWidth;
         }
 
         public FrameData(FrameData toCopy)

@@ -28,29 +28,29 @@ namespace App.Licensing
         /// Returns the detector handle and reports a construction error through the out pointer,
         /// which is read as an ANSI string.
         /// </summary>
-        [DllImport("EvlelorRedaction.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "CSEvlelorObjectDetection")]
-        public static extern IntPtr CSEvlelorObjectDetection(string p0, out IntPtr p1);
+        [DllImport(MaskingConfig.NativeLibraryName, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, EntryPoint = "CSEvlelorObjectDetection")]
+        public static extern IntPtr CSEvlelorObjectDetection(string modelPath, out IntPtr error);
 
-        [DllImport("EvlelorRedaction.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "CSEvlelorObjectDetection_LoadDnnModel")]
-        public static extern IntPtr CSEvlelorObjectDetection_LoadDnnModel(IntPtr p0);
+        [DllImport(MaskingConfig.NativeLibraryName, CallingConvention = CallingConvention.Cdecl, EntryPoint = "CSEvlelorObjectDetection_LoadDnnModel")]
+        public static extern IntPtr CSEvlelorObjectDetection_LoadDnnModel(IntPtr detector);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectDetection_DetectSingleBlobDetection")]
-        public static extern IntPtr CSEvlelorObjectDetection_DetectSingleBlobDetection(IntPtr p0, IntPtr p1, out IntPtr p2);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectDetection_DetectSingleBlobDetection")]
+        public static extern IntPtr CSEvlelorObjectDetection_DetectSingleBlobDetection(IntPtr detector, IntPtr blob, out IntPtr output);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectDetection_DetectMultiCamera")]
-        public static extern void CSEvlelorObjectDetection_DetectMultiCamera(IntPtr p0, IntPtr[] p1, int p2, out int p3, out IntPtr p4);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectDetection_DetectMultiCamera")]
+        public static extern void CSEvlelorObjectDetection_DetectMultiCamera(IntPtr detector, IntPtr[] frames, int frameCount, out int count, out IntPtr output);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectGetExceptionErrors")]
-        public static extern IntPtr CSEvlelorObjectGetExceptionErrors(IntPtr p0);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectGetExceptionErrors")]
+        public static extern IntPtr CSEvlelorObjectGetExceptionErrors(IntPtr detector);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectDetectionDispose")]
-        public static extern void CSEvlelorObjectDetectionDispose(IntPtr p0);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectDetectionDispose")]
+        public static extern void CSEvlelorObjectDetectionDispose(IntPtr detector);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectDetection_DetectSingleCamera")]
-        public static extern IntPtr CSEvlelorObjectDetection_DetectSingleCamera(IntPtr p0, IntPtr p1, out IntPtr p2);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectDetection_DetectSingleCamera")]
+        public static extern IntPtr CSEvlelorObjectDetection_DetectSingleCamera(IntPtr detector, IntPtr input, out IntPtr output);
 
-        [DllImport("EvlelorRedaction.dll", EntryPoint = "CSEvlelorObjectDetection_TrackCamera")]
-        public static extern IntPtr CSEvlelorObjectDetection_TrackCamera(IntPtr p0, int p1, int p2, bool p3, bool p4, bool p5);
+        [DllImport(MaskingConfig.NativeLibraryName, EntryPoint = "CSEvlelorObjectDetection_TrackCamera")]
+        public static extern IntPtr CSEvlelorObjectDetection_TrackCamera(IntPtr output, int targetSize, int sourceSize, bool isHead, bool isBody, bool isNumberPlate);
 
         public ObjectDetector(string modelPath)
         {

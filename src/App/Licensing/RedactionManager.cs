@@ -104,15 +104,15 @@ namespace App.Licensing
 
 								if (session != null && !session.IsStopRequested())
 								{
-									FrameData settings = default(FrameData);
-									if (session.TryGetFrame(ref settings))
+									FrameData frame = default(FrameData);
+									if (session.TryGetFrame(ref frame))
 									{
-										if (settings.Input != null && this.detector != null)
+										if (frame.Input != null && this.detector != null)
 										{
 											try
 											{
-												this.detector.DetectInFrame(ref settings);
-												session.EnqueueFrame(settings);
+												this.detector.DetectInFrame(ref frame);
+												session.EnqueueFrame(frame);
 											}
 											catch (Exception)
 											{
@@ -132,7 +132,7 @@ namespace App.Licensing
 				catch (Exception) { }
 			} // end while (!isTerminating)
 		}
-		public bool AddItem(VideoOS.Platform.Item itm, RedactionSettings detConfig, string channelID, UserPermissions bounds, bool initialStatus)
+		public bool AddItem(VideoOS.Platform.Item itm, RedactionSettings detConfig, string channelID, UserPermissions permissions, bool initialStatus)
 		{
 			bool created;
 			object sessionObj;
@@ -142,7 +142,7 @@ namespace App.Licensing
 			{
 				if (!this.sessions.TryGetValue(channelID, out sessionObj))
 				{
-					CloakProcessor newSession = new CloakProcessor(detConfig, itm, channelID, bounds, initialStatus);
+					CloakProcessor newSession = new CloakProcessor(detConfig, itm, channelID, permissions, initialStatus);
 					this.sessions[channelID] = newSession;
 					this.ItemCount++;
 					created = true;
@@ -161,14 +161,14 @@ namespace App.Licensing
 			return created;
 		}
 
-		public void UpdateCoordinates(string channelID, double lat, double lng)
+		public void UpdateCoordinates(string channelID, double width, double height)
 		{
 			try
 			{
 				object sessionObj;
 				if (this.sessions.TryGetValue(channelID, out sessionObj))
 				{
-					((CloakProcessor)this.sessions[channelID]).UpdateResolution(lat, lng);
+					((CloakProcessor)this.sessions[channelID]).UpdateResolution(width, height);
 				}
 			}
 			catch { }
