@@ -127,7 +127,7 @@ namespace EvneNor
         cameraSettingsCache = new Dictionary<string, RedactionSettings>();
         currentRights = GetGeneralSettings();
         ViewItemToolbarPlugins.Add(new RedactionToolbarPlugin());
-        _registeredReceivers.Add(EnvironmentManager.Instance.RegisterReceiver(RecieveMessageStatisticsRequest, new MessageIdFilter(updateMessageId)));
+        _registeredReceivers.Add(EnvironmentManager.Instance.RegisterReceiver(ReceiveMessageSettingsUpdate, new MessageIdFilter(updateMessageId)));
         _registeredReceivers.Add(EnvironmentManager.Instance.RegisterReceiver(ReceiveMessageLiveClientDetections, new MessageIdFilter(reloadMessageId)));
         licenseTimer = new System.Timers.Timer(1000.0);
         licenseTimer.Elapsed += OperationOnEachDay;
@@ -316,17 +316,17 @@ namespace EvneNor
               bool flag = false;
               // These are the defaults used when no per-camera setting exists. The same values are
               // repeated in the message handler.
-              RedactionSettings detectionVisibility = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
+              RedactionSettings settings = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
               // Settings already cached for this camera skip the configuration read and are
               // applied as they are.
               if (cameraSettings.ContainsKey(item))
               {
-                detectionVisibility = cameraSettings[item];
+                settings = cameraSettings[item];
                 flag = true;
               }
-              if (flag || UpdateDetectionDetailsInController(objectId, ref detectionVisibility))
+              if (flag || UpdateDetectionDetailsInController(objectId, ref settings))
               {
-                UpdateAIDetectionsForCamera(item, detectionVisibility, imageViewerAddOn.PaintSizeWpf.Width, imageViewerAddOn.PaintSizeWpf.Height, isinit: false);
+                UpdateAIDetectionsForCamera(item, settings, imageViewerAddOn.PaintSizeWpf.Width, imageViewerAddOn.PaintSizeWpf.Height, isinit: false);
                 // Independent playback is turned off for viewers that receive masking.
                 imageViewerAddOn.IndependentPlaybackEnabled = false;
               }
@@ -361,8 +361,6 @@ namespace EvneNor
 
     private void ImageDisplayedHandler(object sender, ImageDisplayedEventArgs e)
     {
-      ImageViewerAddOn imageViewerAddOn = sender as ImageViewerAddOn;
-      _ = imageViewerAddOn == null;
     }
 
     /// <summary>
@@ -384,15 +382,15 @@ namespace EvneNor
     {
       try
       {
-        ImageViewerAddOn obj = (ImageViewerAddOn)sender;
-        obj.CloseEvent -= ImageViewerAddOn_CloseEvent;
-        obj.UserControlSizeOrLocationChangedEvent -= ImageViewerAddOn_UserControlSizeOrLocationChanged;
-        if (obj.CameraFQID != null && ImageViewerAddOns.ContainsKey(obj.CameraFQID.ObjectId.ToString()))
+        ImageViewerAddOn imageViewerAddOn = (ImageViewerAddOn)sender;
+        imageViewerAddOn.CloseEvent -= ImageViewerAddOn_CloseEvent;
+        imageViewerAddOn.UserControlSizeOrLocationChangedEvent -= ImageViewerAddOn_UserControlSizeOrLocationChanged;
+        if (imageViewerAddOn.CameraFQID != null && ImageViewerAddOns.ContainsKey(imageViewerAddOn.CameraFQID.ObjectId.ToString()))
         {
-          ImageViewerAddOns[obj.CameraFQID.ObjectId.ToString()].Remove(obj);
-          if (ImageViewerAddOns[obj.CameraFQID.ObjectId.ToString()].Count == 0)
+          ImageViewerAddOns[imageViewerAddOn.CameraFQID.ObjectId.ToString()].Remove(imageViewerAddOn);
+          if (ImageViewerAddOns[imageViewerAddOn.CameraFQID.ObjectId.ToString()].Count == 0)
           {
-            overlayManager.RemoveItem(obj.CameraFQID.ObjectId.ToString());
+            overlayManager.RemoveItem(imageViewerAddOn.CameraFQID.ObjectId.ToString());
           }
         }
       }
@@ -417,15 +415,15 @@ namespace EvneNor
           if (overlayManager.Contains(keyValuePair.Key))
           {
             string key = item.FQID.ObjectId.ToString();
-            RedactionSettings detectionVisibility = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
+            RedactionSettings settings = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
             if (cameraSettings.ContainsKey(key))
             {
-              detectionVisibility = cameraSettings[key];
+              settings = cameraSettings[key];
             }
             // Status false is stored in cameraSettings, so the camera stays off until it is
             // toggled again.
-            detectionVisibility.Status = false;
-            UpdateAIDetectionsForCamera(key, detectionVisibility);
+            settings.Status = false;
+            UpdateAIDetectionsForCamera(key, settings);
           }
           else
           {
@@ -437,14 +435,14 @@ namespace EvneNor
               // if it still fails.
               if (licenseState == 1 || OperationOnLicenseCheck())
               {
-                RedactionSettings detectionVisibility2 = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
+                RedactionSettings settings = new RedactionSettings(980.0, false, true, new DetectionFlags(true, true, true));
                 // Administrators can enable masking even when the camera's stored setting is off
                 // or missing.
-                if (UpdateDetectionDetailsInController(item.FQID.ObjectId, ref detectionVisibility2) || currentRights.IsAdminUser)
+                if (UpdateDetectionDetailsInController(item.FQID.ObjectId, ref settings) || currentRights.IsAdminUser)
                 {
                   double video_Window_Width = 0.0;
                   double video_Window_Height = 0.0;
-                  detectionVisibility2.Status = true;
+                  settings.Status = true;
                   try
                   {
                     // Uses the most recently opened viewer's paint size. If no viewer exists, or
@@ -463,7 +461,7 @@ namespace EvneNor
                   // cameraSettings, not on this task.
                   Application.Current.Dispatcher.Invoke(delegate
                   {
-                    UpdateAIDetectionsForCamera(keyValuePair.Key, detectionVisibility2, video_Window_Width, video_Window_Height, keyValuePair.Value);
+                    UpdateAIDetectionsForCamera(keyValuePair.Key, settings, video_Window_Width, video_Window_Height, keyValuePair.Value);
                   });
                 }
                 else
@@ -482,7 +480,7 @@ namespace EvneNor
     /// Stores a copy of the incoming settings per camera. The copy runs on the UI dispatcher, so
     /// the cache and the overlay update stay on one thread.
     /// </summary>
-    private object RecieveMessageStatisticsRequest(Message message, FQID destination, FQID source)
+    private object ReceiveMessageSettingsUpdate(Message message, FQID destination, FQID source)
     {
       object data = message.Data;
       KeyValuePair<string, RedactionSettings> keyValuePair;
@@ -491,17 +489,16 @@ namespace EvneNor
         keyValuePair = (KeyValuePair<string, RedactionSettings>)data;
         Application.Current.Dispatcher.Invoke(delegate
         {
-          KeyValuePair<string, RedactionSettings> keyValuePair2 = keyValuePair;
-          string key = keyValuePair2.Key;
+          string key = keyValuePair.Key;
           // An empty key takes the Add branch. A second empty key would then throw inside the
           // dispatcher call.
           if (!string.IsNullOrEmpty(key) && cameraSettingsCache.ContainsKey(key))
           {
-            cameraSettingsCache[key] = new RedactionSettings(keyValuePair2.Value);
+            cameraSettingsCache[key] = new RedactionSettings(keyValuePair.Value);
           }
           else
           {
-            cameraSettingsCache.Add(key, new RedactionSettings(keyValuePair2.Value));
+            cameraSettingsCache.Add(key, new RedactionSettings(keyValuePair.Value));
           }
           overlayManager.UpdateSettings(key, cameraSettingsCache[key]);
         });
@@ -533,23 +530,21 @@ namespace EvneNor
     private bool UpdateDetectionDetailsInController(Guid deviceId, ref RedactionSettings aiDetails)
     {
       string sid = LoginSettings.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId).UserInformation.Sid;
-      bool isAIEnable = false;
+      bool isEnabled = false;
       try
       {
-        string guid = StringTable.GetString34() + sid;
+        string userKey = StringTable.GetString34() + sid;
         Configuration.Instance.RefreshConfiguration(pluginId);
         if (Configuration.Instance.GetItemConfiguration(pluginId, pluginId, deviceId) is Item item)
         {
-          string xmlText = StringTable.GetString4();
           XmlDocument xmlDocument = new XmlDocument();
-          xmlText = item.Properties[StringTable.GetString19()];
-          xmlDocument.LoadXml(xmlText);
-          if (xmlDocument.SelectSingleNode(StringTable.GetString35()) is XmlNode xmlNode && xmlNode.SelectSingleNode(StringTable.GetString36()) is XmlNode xmlNode2 && xmlNode2.SelectSingleNode(guid) is XmlNode xmlNode3 && xmlNode3.SelectSingleNode(StringTable.GetString37()) is XmlNode xmlNode4)
+          xmlDocument.LoadXml(item.Properties[StringTable.GetString19()]);
+          if (xmlDocument.SelectSingleNode(StringTable.GetString35()) is XmlNode xmlNode && xmlNode.SelectSingleNode(StringTable.GetString36()) is XmlNode xmlNode2 && xmlNode2.SelectSingleNode(userKey) is XmlNode xmlNode3 && xmlNode3.SelectSingleNode(StringTable.GetString37()) is XmlNode xmlNode4)
           {
             // Status is set before the optional values are read. A parse error in any later value
             // leaves aiDetails partly updated, but the return value still true.
-            bool flag = (isAIEnable = bool.Parse(xmlNode4.InnerText));
-            aiDetails.Status = flag;
+            isEnabled = bool.Parse(xmlNode4.InnerText);
+            aiDetails.Status = isEnabled;
             try
             {
               if (xmlNode3.SelectSingleNode(StringTable.GetString38()) != null && xmlNode3.SelectSingleNode(StringTable.GetString39()) is XmlNode xmlNode5)
@@ -593,7 +588,7 @@ namespace EvneNor
       catch (Exception)
       {
       }
-      return isAIEnable;
+      return isEnabled;
     }
 
     /// <summary>
@@ -611,10 +606,8 @@ namespace EvneNor
       {
         try
         {
-          string xmlText = StringTable.GetString4();
           XmlDocument xmlDocument = new XmlDocument();
-          xmlText = item.Properties[StringTable.GetString19()];
-          xmlDocument.LoadXml(xmlText);
+          xmlDocument.LoadXml(item.Properties[StringTable.GetString19()]);
           if (xmlDocument.SelectSingleNode(StringTable.GetString35()) is XmlNode xmlNode)
           {
             try
