@@ -277,8 +277,8 @@ namespace App.Licensing
                                         if ((nowLocal.Date - playbackLocal.Date).TotalDays < _permissions.NumberOfPlaybackDays)
                                         {
                                             // overlayShown is true while an overlay may be showing;
-                                            // it is cleared once here so the overlay is removed only
-                                            // on the first uncloaked frame.
+                                            // it is cleared once here so the overlay is removed
+                                            // only on the first uncloaked frame.
                                             if (!overlayShown)
                                             {
                                                 continue;

@@ -665,8 +665,8 @@ namespace App.Licensing
                 enabledNode.InnerText = redactionToggle.Checked.ToString();
                 userSettings.AppendChild(enabledNode);
 
-                // The detection-settings block is always rebuilt from the current controls, so the old
-                // one is removed first to keep a single copy.
+                // The detection-settings block is always rebuilt from the current controls, so the
+                // old one is removed first to keep a single copy.
                 XmlNode oldDetectionNode = userSettings.SelectSingleNode(StringTable.GetString38());
                 if (oldDetectionNode != null)
                 {
@@ -720,8 +720,8 @@ namespace App.Licensing
 
         /// <summary>
         /// Writes the current camera controls into a new element. Trackbar values are stored as raw
-        /// integers, within 900–1000 for the threshold and 5–41 for the blur, as set by the designer
-        /// ranges. The element is not attached to the document here.
+        /// integers, within 900–1000 for the threshold and 5–41 for the blur, as set by the
+        /// designer ranges. The element is not attached to the document here.
         /// </summary>
         private XmlElement CreateDetectionSettingsElement(ref XmlDocument document)
         {
