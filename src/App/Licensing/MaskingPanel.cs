@@ -84,14 +84,7 @@ namespace App.Licensing
                         continue;
                     }
 
-                    string accountName = user.AccountName;
-                    if (user.IdentityType == StringTable.GetString71())
-                    {
-                        // For this identity type the display and map key is the domain joined to
-                        // the account name, so two domains with the same account name stay
-                        // distinct.
-                        accountName = user.Domain + StringTable.GetString72() + user.AccountName;
-                    }
+                    string accountName = GetAccountName(user);
 
                     try
                     {
@@ -120,6 +113,22 @@ namespace App.Licensing
             userTree.Sort();
             userTree.ExpandAll();
             ArrangeGroups();
+        }
+
+        /// <summary>
+        /// The name a user is shown under in the user tree and keyed by in the administrators map.
+        /// </summary>
+        private static string GetAccountName(User user)
+        {
+            string accountName = user.AccountName;
+            if (user.IdentityType == StringTable.GetString71())
+            {
+                // For this identity type the display and map key is the domain joined to
+                // the account name, so two domains with the same account name stay
+                // distinct.
+                accountName = user.Domain + StringTable.GetString72() + user.AccountName;
+            }
+            return accountName;
         }
 
         /// <summary>
@@ -411,7 +420,7 @@ namespace App.Licensing
 
             // Users in the role matched at PopulateUserList have switching forced on and
             // locked, overriding whatever was loaded. The map is keyed by the name shown there.
-            string accountName = user.IdentityType == StringTable.GetString71() ? user.Domain + StringTable.GetString72() + user.AccountName : user.AccountName;
+            string accountName = GetAccountName(user);
             if (administrators.ContainsKey(accountName) && administrators[accountName])
             {
                 switchingAllowedToggle.Checked = true;
